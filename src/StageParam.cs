@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Stage table row, including the map file, background and offsets.
+/// </summary>
+public class StageParam : ScriptableObject
+{
+	[Serializable]
+	public class Param
+	{
+		public int Id;
+		public string File;
+		public string Bg;
+		public Single OffsetX;
+		public Single OffsetY;
+		public int Key;
+		public string Chara;
+		public string Name;
+
+	}
+	
+	//テーブルのパラメータ一覧
+	public List<Param> param = new List<Param>();
+}
