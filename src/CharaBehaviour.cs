@@ -389,7 +389,7 @@ public class CharaBehaviour : GameBehaviour {
 		walkCounter.SetCount(walkCount);
 		maxWalkCount = walk_count;
 
-		SetAnimation("wait_f", isLoop:true);
+		SetAnimation("wait_f", true);
 
 		SetScale(SCALE);
 
@@ -406,7 +406,7 @@ public class CharaBehaviour : GameBehaviour {
 
 	//! startのルート情報を作る
 	public void AddStartInfo(Tile tile) {
-		RouteInfo info = tile.GetEmptyRouteInfo(isDefault:true);
+		RouteInfo info = tile.GetEmptyRouteInfo(true);
 		info.flag.Set(RouteInfo.Flag.ROUTE_START);
 		info.chara = this;
 		info.depth = 0;
@@ -521,7 +521,7 @@ public class CharaBehaviour : GameBehaviour {
 			}
 		}
 		
-		SetAnimation(GetDir2AnimationName(stateString, 4, dir), isLoop:true);
+		SetAnimation(GetDir2AnimationName(stateString, 4, dir), true);
 	}
 
 	//! 歩けるルート情報を返す

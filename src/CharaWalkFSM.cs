@@ -104,7 +104,7 @@ public class CharaWalkFSM : BaseFSM {
             return false;
         }
         if (marge) {
-            SolsaVex.Math.Vector3Scale(ref add,length);
+            add = add.normalized * length;
         }
 
         return true;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using SolsaVex;
-using Game.Message;
 using Game.Scene;
 using BrateNor;
 
@@ -17,7 +16,7 @@ public class EndingSceneIdleFSM : FSMState<EndingScene> {
 		wait = 2;
 		entity.step = 0;
 
-		SingletonMonoBehaviour< Garvevik.GarvevikSystem >.Instance.SetAndroidBackKeyAction( AndroidBackKeyAction );
+		SingletonMonoBehaviour< GarvevikSystem >.Instance.SetAndroidBackKeyAction( AndroidBackKeyAction );
 	}
 
 	public override void OnUpdate()

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using SolsaVex;
-using Game.Message;
 using Game.Scene;
 using BrateNor;
 

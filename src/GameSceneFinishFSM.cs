@@ -86,7 +86,7 @@ public class GameSceneFinishFSM : FSMState<GameScene> {
 		}
 		SoundWrapper.Instance.PlaySE( result_se_name );
 
-		int len = ObjectManager.Instance.charas.Length;
+		int len = ObjectManager.Instance.charas.Count;
 		for ( int i = 0; i < len; i++ ) {
 			CharaBehaviour chara = ObjectManager.Instance.charas[i];
 			// キャラをフィニッシュに移行
@@ -114,7 +114,7 @@ public class GameSceneFinishFSM : FSMState<GameScene> {
 
 		entity.step = StepCharaAnimation;
 
-		SingletonMonoBehaviour< Garvevik.GarvevikSystem >.Instance.SetAndroidBackKeyAction( AndroidBackKeyAction );
+		SingletonMonoBehaviour< GarvevikSystem >.Instance.SetAndroidBackKeyAction( AndroidBackKeyAction );
 	}
 
 	private bool isClear() {

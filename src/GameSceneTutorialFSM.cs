@@ -1,8 +1,6 @@
 using UnityEngine;
-using Garvevik.Entry;
 using SolsaVex;
 using BrateNor;
-using LogWrapper;
  
 // -----------------------------------------------------------------------------------------------
 // GameSceneTutorialFSM

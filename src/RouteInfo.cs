@@ -11,6 +11,20 @@ public class RouteInfo
 	public const int ROUTE_JOIN			= 0x0004;
 	public const int SPRITE_NO_CREATE	= 0x0008;
 
+	/// <summary>
+	/// Names the callers use for these bits. A new route starts with the character on it and is
+	/// its own front; SELECTED marks the entries on the tile the character walks onto.
+	/// </summary>
+	public static class Flag
+	{
+		public const int ROUTE_START = EXIST_CHARA | LINE_FRONT;
+		public const int CHARA_START = EXIST_CHARA;
+		public const int FRONT = LINE_FRONT;
+		public const int OUT = LINE_FRONT;
+		public const int BRANCH = ROUTE_JOIN;
+		public const int SELECTED = 0x0010;
+	}
+
     private const string ROUTE_SPRITE	= "Prefabs/Objects/RouteSprite";
     private const string AREA_SPRITE	= "Prefabs/Objects/AreaSprite";
 

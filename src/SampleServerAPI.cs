@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using MiniJSON;
 using Garvevik;
-using Garvevik.Connector;
 using SolsaVex;
 
 public class SampleServerAPI : ServerAPI {

@@ -21,6 +21,14 @@ public class StageParam : ScriptableObject
 
 	}
 	
+	/// <summary>
+	/// Field names of Param, as GameData.GetStageParam takes them.
+	/// </summary>
+	public static class Key
+	{
+		public const string Id = nameof(Param.Id);
+	}
+
 	//テーブルのパラメータ一覧
 	public List<Param> param = new List<Param>();
 }

@@ -6,7 +6,6 @@ using BrateNor;
 using Game;
 using SolsaVex;
 using Data;
-using Tutorial;
 
 public class TestScene : MonoBehaviour {
 

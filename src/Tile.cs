@@ -21,6 +21,30 @@ public class Tile : GameBehaviour
 	public const int FLAG_MOVE = 1;
 	public const int FLAG_CLEAN = 2;
 
+	/// <summary>
+	/// Names the callers use for the flag bits; Overlapped is a RouteInfo bit (RouteInfo.ROUTE_JOIN).
+	/// </summary>
+	public static class Flag
+	{
+		public const int Move = FLAG_MOVE;
+		public const int ACTIVE = FLAG_MOVE;
+		public const int FloorDust = 0x0004;
+		public const int Overlapped = RouteInfo.ROUTE_JOIN;
+	}
+
+	public static class Flags
+	{
+		public const int OBSTACLE = 0x0008;
+	}
+
+	/// <summary>
+	/// Reset-button state (0: none) and the trash game ids, as GameDefine.TRASH_GAME_ID_* has them.
+	/// </summary>
+	public const int STATE_NONE = 0;
+	public const int STATE_TRAMP = GameDefine.TRASH_GAME_ID_RED;
+	public const int STATE_HEART = GameDefine.TRASH_GAME_ID_BLUE;
+	public const int STATE_DIAMOND = GameDefine.TRASH_GAME_ID_GREEN;
+
 	BoxCollider2D hitRect;
 
 	public bool IsMove() { return flag.IsContain( FLAG_MOVE ); }

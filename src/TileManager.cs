@@ -216,7 +216,7 @@ public class TileManager : SingletonBehaviour<TileManager>
 
 		// リソース取得
 		TextAsset ta = SingletonBehaviour<ResourceManager>.Instance.Get<TextAsset>( "Jsons/" + bg_name );
-		BgMap bg_map = Map.Load<BgMap>( ta );
+		BgMap bg_map = BgMap.Load<BgMap>( ta );
 
 		// Cache of tile id to parameters, shared across the whole map so each id is looked up in
 		// the game data once.

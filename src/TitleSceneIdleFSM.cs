@@ -1,6 +1,5 @@
 using SolsaVex;
 using BrateNor;
-using LogWrapper;
 
 // -----------------------------------------------------------------------------------------------
 // TitleSceneIdleFSM
@@ -15,7 +14,7 @@ public class TitleSceneIdleFSM : FSMState <Game.Scene.TitleScene>
         // Step 0 means input is accepted. Step 1 locks out clicks once start or quit has begun.
         entity.step = 0;
 
-        SingletonMonoBehaviour<Garvevik.Entry.GarvevikSystem>.Instance.SetAndroidBackKeyAction( AndroidBackKeyAction );
+        SingletonMonoBehaviour<GarvevikSystem>.Instance.SetAndroidBackKeyAction( AndroidBackKeyAction );
     }
 
     // 戻るキー
@@ -40,7 +39,7 @@ public class TitleSceneIdleFSM : FSMState <Game.Scene.TitleScene>
 
                 // The back-key action is cleared so a back press during the transition cannot open
                 // the exit dialog.
-                SingletonMonoBehaviour<Garvevik.Entry.GarvevikSystem>.Instance.SetAndroidBackKeyAction( null );
+                SingletonMonoBehaviour<GarvevikSystem>.Instance.SetAndroidBackKeyAction( null );
                 SceneManager.Instance.Load( "StageSelectScene", 0.5f, "ColorFadeTransition" );
                 break;
 

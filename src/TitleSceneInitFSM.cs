@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using SolsaVex;
 using BrateNor;
 using UnityEngine;
-using Garvevik.Utility;
 
 // -----------------------------------------------------------------------------------------------
 // TitleSceneInitFSM

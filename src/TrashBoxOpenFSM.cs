@@ -1,5 +1,6 @@
 using UnityEngine;
 using BrateNor;
+using SolsaVex;
 
 // ゴミを受け入れ
 public class TrashBoxOpenFSM : BaseFSM {

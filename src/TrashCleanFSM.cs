@@ -1,5 +1,6 @@
 using UnityEngine;
 using BrateNor;
+using SolsaVex;
 
 /// <summary>
 /// Trash cleared on the spot: it is hidden and a sound picked by its type plays.

@@ -208,6 +208,7 @@ namespace BrateNor
 		public enum Result
 		{
 			Cancel = 0,
+			Failure = Cancel,
 			Success = 1,
 		}
 	}

@@ -8,6 +8,16 @@ namespace Data
 {
 	public class UserData
 	{
+		/// <summary>
+		/// Save keys, the same as the GameDefine key names.
+		/// </summary>
+		public static class Parameter
+		{
+			public const string current_result = GameDefine.CurrentResult;
+			public const string current_stage_index = GameDefine.CurrentStageIndex;
+			public const string sns_incentive_time = GameDefine.SNSIncentive;
+			public const string key_count = GameDefine.KeyCount;
+		}
 
 
 

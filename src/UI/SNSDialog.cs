@@ -155,8 +155,8 @@ namespace UI
 							this.exec = false;
 							ActiveLayerManager.Instance.active = -1;
 							break;
-						// Any result other than Failure, including a cancel, is treated as posted
-						// here.
+						// Any result other than Failure (the same value as Cancel) is treated as
+						// posted here.
 						default:
 							
 							facebookSended = true;

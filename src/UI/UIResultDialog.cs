@@ -278,7 +278,7 @@ namespace UI
                         var t = new String[] { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J", "K", "L", "M", "N", "O", "P" };
                         stageText = t[stageID - 64 - 1];
                     }
-                    var ep = GameData.Instance.GetStageParam(Data.StageParam.Key.Id, stageID);
+                    var ep = GameData.Instance.GetStageParam(StageParam.Key.Id, stageID);
                     string text = success ? "ステージ{0}「{1}」クリア!" : "ステージ{0}「{1}」失敗!";
                     text = String.Format(text, stageText, ep.Name);
                     string tags = "ルームスイーパ,jalsarel";
@@ -373,7 +373,7 @@ namespace UI
                         var t = new String[] { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J", "K", "L", "M", "N", "O", "P" };
                         stageText2 = t[stageID2 - 64 - 1];
                     }
-                    var ep2 = GameData.Instance.GetStageParam(Data.StageParam.Key.Id, stageID2);
+                    var ep2 = GameData.Instance.GetStageParam(StageParam.Key.Id, stageID2);
                     string text2 = success2 ? "ステージ{0}「{1}」クリア!" : "ステージ{0}「{1}」失敗!";
                     text2 = String.Format(text2, stageText2, ep2.Name);
                     buttonLock = true;

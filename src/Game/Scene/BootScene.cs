@@ -1,8 +1,6 @@
 using UnityEngine;
 using BrateNor;
 using SolsaVex;
-using Game.Data;
-using GarvevikAPI;
 using UI;
 
 namespace Game.Scene

@@ -1,6 +1,5 @@
 using UnityEngine;
 using BrateNor;
-using StageParam;
 using SolsaVex;
 
 namespace Game.Scene

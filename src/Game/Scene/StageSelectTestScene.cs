@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using System.IO;
-using Stage;
 using Data;
 using BrateNor;
 using SolsaVex;

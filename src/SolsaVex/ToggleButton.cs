@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace SolsaVex
+{
+	/// <summary>
+	/// A button with three looks: Normal, Press (held down) and Disable. Its UIButton takes clicks
+	/// unless it is disabled.
+	/// </summary>
+	public class ToggleButton : MonoBehaviour, IScreenText
+	{
+		public enum State
+		{
+			Normal,
+			Press,
+			Disable,
+		}
+
+		public State state { get; private set; }
+
+		public void Set(State state)
+		{
+			this.state = state;
+			var button = GetComponent<UIButton>();
+			if(button != null){
+				button.isEnabled = state != State.Disable;
+			}
+		}
+
+		public string ScreenText { get { return state.ToString(); } }
+	}
+}

@@ -1,0 +1,177 @@
+// Stand-in for the Unity player's host side: the driver that the Player program and the tests use (start, frames, input, screen text).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+	// A component that shows something (widgets, buttons): Host.Describe prints its text.
+	public interface IScreenText { string ScreenText { get; } }
+
+	public static class Host
+	{
+		static string root;
+		// The folder that holds Assets/Client.
+		public static string ProjectRoot
+		{
+			get
+			{
+				if (root == null) root = FindRoot(Directory.GetCurrentDirectory()) ?? FindRoot(AppContext.BaseDirectory) ?? Directory.GetCurrentDirectory();
+				return root;
+			}
+		}
+		static string FindRoot(string dir)
+		{
+			for (DirectoryInfo d = new DirectoryInfo(dir); d != null; d = d.Parent)
+				if (Directory.Exists(Path.Combine(d.FullName, "Assets", "Client"))) return d.FullName;
+			return null;
+		}
+
+		public static Action<string> Output;
+		public static bool QuitRequested;
+		public static string DataPath { get; private set; }
+		public static void Report(string line) { if (Output != null) Output(line); }
+
+		// Resets all engine state, then loads the first scene.
+		public static void Start(string firstScene, string dataPath, bool development)
+		{
+			Runtime.Reset();
+			Time.Reset();
+			Random.Reset();
+			Input.Reset();
+			Screen.Reset();
+			Application.Reset();
+			Resources.Reset();
+			QuitRequested = false;
+			DataPath = Path.GetFullPath(dataPath);
+			Directory.CreateDirectory(DataPath);
+			Debug.isDebugBuild = development;
+			PlayerPrefs.Load();
+			HostLinks.ResetAll();
+			Application.LoadLevel(firstScene);
+			Runtime.CompleteLoads();
+		}
+
+		public static void Frame() { Runtime.Frame(); }
+		// Frames for that much game time, 30 a second.
+		public static void Wait(float seconds)
+		{
+			int n = Math.Max(1, (int)Math.Round(seconds * 30f));
+			for (int i = 0; i < n && !QuitRequested; i++) Frame();
+		}
+
+		// An active object by path or name, or by the end of its path.
+		public static GameObject FindActive(string nameOrPath)
+		{
+			GameObject go = GameObject.Find(nameOrPath);
+			if (go != null) return go;
+			foreach (GameObject g in Runtime.objects.ToArray())
+				if (g.live && g.activeInHierarchy && PathOf(g).EndsWith("/" + nameOrPath)) return g;
+			return null;
+		}
+		public static string PathOf(GameObject go)
+		{
+			string p = go.name;
+			for (Transform t = go.transform.m_parent; t != null; t = t.m_parent) p = t.m_gameObject.name + "/" + p;
+			return p;
+		}
+
+		public static bool Tap(string nameOrPath)
+		{
+			GameObject go = FindActive(nameOrPath);
+			if (go != null && HostLinks.NguiTap(go)) return true;
+			return HostLinks.GuiTap(nameOrPath);
+		}
+		public static void Touch(float x, float y) { Input.Enqueue(TouchPhase.Began, new Vector2(x, y)); }
+		public static void Move(float x, float y) { Input.Enqueue(TouchPhase.Moved, new Vector2(x, y)); }
+		public static void Release() { Input.Enqueue(TouchPhase.Ended, Vector2.zero); }
+		public static void Back() { Input.PressBack(); }
+		public static bool Type(string nameOrPath, string text)
+		{
+			GameObject go = FindActive(nameOrPath);
+			return go != null && HostLinks.SetInput(go, text);
+		}
+
+		// UnitySendMessage: the active object of that name; the method with the string argument, or with none.
+		public static void SendMessage(string objectName, string method, string arg)
+		{
+			GameObject go = GameObject.Find(objectName);
+			if (go == null) { Report("error: SendMessage: no object " + objectName); return; }
+			foreach (Component c in go.components.ToArray())
+			{
+				MonoBehaviour m = c as MonoBehaviour;
+				if (m == null || m.destroyed) continue;
+				if (Runtime.HasMethod(m, method, 1)) Runtime.Message(m, method, new object[] { arg });
+				else if (Runtime.HasMethod(m, method, 0)) Runtime.Message(m, method);
+			}
+		}
+
+		// Where an object shows on the screen: through the camera of its UI root (a camera on an ancestor or an ancestor's child), else Camera.main.
+		public static bool ScreenPoint(string nameOrPath, out Vector2 p)
+		{
+			GameObject go = FindActive(nameOrPath);
+			p = go == null ? Vector2.zero : ScreenPointOf(go);
+			return go != null;
+		}
+		public static Vector2 ScreenPointOf(GameObject go)
+		{
+			Vector3 w = go.transform.position;
+			BoxCollider2D b2 = go.GetComponent<BoxCollider2D>();
+			if (b2 != null) w = go.transform.TransformPoint(b2.offset);
+			BoxCollider b = go.GetComponent<BoxCollider>();
+			if (b != null) w = go.transform.TransformPoint(b.center);
+			Camera cam = CameraFor(go);
+			return cam == null ? (Vector2)w : (Vector2)cam.WorldToScreenPoint(w);
+		}
+		static Camera CameraFor(GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.m_parent)
+			{
+				Camera c = t.GetComponent<Camera>();
+				if (c != null && c.isActiveAndEnabled) return c;
+				foreach (Transform ch in t.children)
+				{
+					c = ch.GetComponent<Camera>();
+					if (c != null && c.isActiveAndEnabled) return c;
+				}
+			}
+			return Camera.main;
+		}
+
+		// The `screen` text: each active object's path, the texts it shows, and the screen position of its enabled collider; then IMGUI buttons.
+		public static string Describe()
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (GameObject go in Runtime.objects.ToArray())
+				if (go.live && go.transform.m_parent == null && go.activeInHierarchy) DescribeTree(go, sb);
+			foreach (string label in HostLinks.GuiDrawn()) sb.Append("gui button: ").Append(label).Append('\n');
+			return sb.ToString();
+		}
+		static void DescribeTree(GameObject go, StringBuilder sb)
+		{
+			sb.Append(PathOf(go));
+			bool collider = false;
+			foreach (Component c in go.components)
+			{
+				if (c.destroyed) continue;
+				IScreenText st = c as IScreenText;
+				if (st != null && (!(c is Behaviour) || ((Behaviour)c).enabled))
+				{
+					string s = st.ScreenText;
+					if (!string.IsNullOrEmpty(s)) sb.Append(" | ").Append(s.Replace("\n", "\\n"));
+				}
+				if ((c is BoxCollider2D && ((BoxCollider2D)c).enabled) || (c is BoxCollider && ((BoxCollider)c).enabled)) collider = true;
+			}
+			if (collider)
+			{
+				Vector2 p = ScreenPointOf(go);
+				sb.Append(" @ ").Append(Math.Round(p.x).ToString(CultureInfo.InvariantCulture)).Append(',').Append(Math.Round(p.y).ToString(CultureInfo.InvariantCulture));
+			}
+			sb.Append('\n');
+			foreach (Transform t in go.transform.children.ToArray())
+				if (t.m_gameObject.m_active) DescribeTree(t.m_gameObject, sb);
+		}
+	}
+}
