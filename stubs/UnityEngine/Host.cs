@@ -146,8 +146,22 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (GameObject go in Runtime.objects.ToArray())
 				if (go.live && go.transform.m_parent == null && go.activeInHierarchy) DescribeTree(go, sb);
-			foreach (string label in HostLinks.GuiDrawn()) sb.Append("gui button: ").Append(label).Append('\n');
-			return sb.ToString();
+			// Runs of objects with the same path that show no text (e.g. map tiles) print once, with their count.
+			StringBuilder outText = new StringBuilder();
+			string[] lines = sb.ToString().Split('\n');
+			for (int i = 0; i < lines.Length - 1; )
+			{
+				string path = lines[i].Split(new[] { " | ", " @ " }, StringSplitOptions.None)[0];
+				int n = 1;
+				while (lines[i].IndexOf(" | ") < 0 && i + n < lines.Length - 1 && lines[i + n].IndexOf(" | ") < 0
+					&& lines[i + n].Split(new[] { " @ " }, StringSplitOptions.None)[0] == path) n++;
+				outText.Append(lines[i]);
+				if (n > 1) outText.Append(" (x").Append(n).Append(')');
+				outText.Append('\n');
+				i += n;
+			}
+			foreach (string label in HostLinks.GuiDrawn()) outText.Append("gui button: ").Append(label).Append('\n');
+			return outText.ToString();
 		}
 		static void DescribeTree(GameObject go, StringBuilder sb)
 		{

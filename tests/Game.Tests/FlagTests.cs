@@ -1,0 +1,108 @@
+using System.Collections.Generic;
+using SolsaVex;
+using UnityEngine;
+using Xunit;
+
+// BitFlag and Utility.IsBit as the game uses them with the Tile and RouteInfo flags, and the route channels of a Tile.
+[Collection("Engine")]
+public class FlagTests
+{
+	static void AssertOwnBits(params int[] flags)
+	{
+		for (int i = 0; i < flags.Length; i++)
+		{
+			Assert.True(flags[i] != 0 && (flags[i] & (flags[i] - 1)) == 0, "not a single bit: " + flags[i]);
+			for (int j = i + 1; j < flags.Length; j++) Assert.True((flags[i] & flags[j]) == 0, flags[i] + " shares a bit with " + flags[j]);
+		}
+	}
+
+	[Fact]
+	public void FlagsTestedTogetherHaveTheirOwnBits()
+	{
+		// Tile.flag: TileManager and CalcCleanTileCount test Move and FloorDust together; Clean/Dust add and remove FLAG_CLEAN; CharaBehaviour tests OBSTACLE.
+		AssertOwnBits(Tile.Flag.Move, Tile.FLAG_CLEAN, Tile.Flag.FloorDust, Tile.Flags.OBSTACLE);
+		// RouteInfo.flag: the touch states test FRONT and CHARA_START of the OR of a tile's routes, which also carry BRANCH/Overlapped and SELECTED.
+		AssertOwnBits(RouteInfo.Flag.CHARA_START, RouteInfo.Flag.FRONT, RouteInfo.Flag.BRANCH, RouteInfo.SPRITE_NO_CREATE, RouteInfo.Flag.SELECTED);
+		Assert.Equal(RouteInfo.Flag.BRANCH, Tile.Flag.Overlapped);
+		Assert.Equal(RouteInfo.Flag.CHARA_START | RouteInfo.Flag.FRONT, RouteInfo.Flag.ROUTE_START);
+	}
+
+	[Fact]
+	public void BitFlagAddRemoveAndAnyBitTests()
+	{
+		var flag = new BitFlag();
+		flag.Set(Tile.Flag.Move);
+		flag.Add(Tile.Flag.FloorDust);
+		flag.Add(Tile.FLAG_CLEAN);
+		flag.Remove(Tile.FLAG_CLEAN);
+		Assert.True(flag.IsContain(Tile.Flag.Move));
+		Assert.True(flag.IsContain(Tile.Flag.FloorDust));
+		Assert.False(flag.IsContain(Tile.FLAG_CLEAN));
+		Assert.True(flag.IsContain(Tile.FLAG_CLEAN | Tile.Flag.Move));   // any bit, not all
+		Assert.False(flag.IsEqual(Tile.Flag.Move));
+		Assert.True(flag.IsEqual(Tile.Flag.Move | Tile.Flag.FloorDust));
+		Assert.True(Utility.IsBit(0b0101, 0b0011));
+		Assert.False(Utility.IsBit(0b0101, 0b1010));
+	}
+
+	static Tile NewTile()
+	{
+		new Engine();
+		return new GameObject("tile").AddComponent<Tile>();
+	}
+
+	[Fact]
+	public void TileRouteFlagsPickTheTouchState()
+	{
+		Tile tile = NewTile();
+		// A character touched on its route start: FRONT moved off, CHARA_START kept (GameSceneTouchCharaFSM).
+		RouteInfo start = tile.GetEmptyRouteInfo(false);
+		start.flag.Set(RouteInfo.Flag.ROUTE_START);
+		start.flag.Remove(RouteInfo.Flag.FRONT);
+		start.flag.Add(RouteInfo.Flag.CHARA_START);
+		// Another route crossing at the same depth, walked onto.
+		RouteInfo other = tile.GetEmptyRouteInfo(false);
+		other.from = 0;
+		other.flag.Add(Tile.Flag.Overlapped);
+		other.flag.Add(RouteInfo.Flag.SELECTED);
+
+		int flags = tile.GetRoutesFlag();
+		Assert.False(Utility.IsBit(flags, RouteInfo.Flag.FRONT));
+		Assert.True(Utility.IsBit(flags, RouteInfo.Flag.CHARA_START));
+
+		other.flag.Add(RouteInfo.Flag.FRONT);
+		Assert.True(Utility.IsBit(tile.GetRoutesFlag(), RouteInfo.Flag.FRONT));
+	}
+
+	[Fact]
+	public void TileRouteChannelsAreReusedAndChosenByDepth()
+	{
+		Tile tile = NewTile();
+		RouteInfo a = tile.GetEmptyRouteInfo(false);
+		Assert.True(a.IsEmpty());
+		a.from = 1; a.to = 3; a.depth = 2;
+		RouteInfo b = tile.GetEmptyRouteInfo(false);
+		Assert.NotSame(a, b);
+		b.from = 2; b.depth = 5;           // still being drawn: no exit yet
+		RouteInfo c = tile.GetEmptyRouteInfo(false);
+		c.flag.Add(RouteInfo.Flag.SELECTED); // a flag alone makes a channel used
+		c.depth = 1;
+
+		Assert.Equal(3, tile.GetRouteInfoCount());
+		Assert.Same(b, tile.GetTargetRouteInfo(null));
+		Assert.Same(c, tile.GetTargetRouteInfo(null, false));
+		Assert.Same(c, tile.GetWorkingRouteInfo(null));   // first used channel whose to is 4
+
+		var infos = new List<RouteInfo> { a };
+		Assert.Equal(4, tile.GetRouteInfos(ref infos).Count);   // appends to the caller's list
+
+		b.Clear();
+		Assert.True(b.IsEmpty());
+		Assert.Equal(4, b.from);
+		Assert.Same(b, tile.GetEmptyRouteInfo(false));
+		Assert.Equal(3, tile.routes.Count);
+		tile.RouteClear();
+		Assert.Equal(0, tile.GetRouteInfoCount());
+		Assert.Null(tile.GetTargetRouteInfo(null));
+	}
+}
