@@ -104,7 +104,7 @@ public class CharaWalkFSM : BaseFSM {
             return false;
         }
         if (marge) {
-            add = add.normalized * length;
+            SolsaVex.Math.Vector3Scale(ref add,length);
         }
 
         return true;

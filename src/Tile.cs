@@ -22,13 +22,14 @@ public class Tile : GameBehaviour
 	public const int FLAG_CLEAN = 2;
 
 	/// <summary>
-	/// Names the callers use for the flag bits; Overlapped is a RouteInfo bit (RouteInfo.ROUTE_JOIN).
+	/// Names the callers use for the flag bits: FloorDust is the bit Clean() sets and the clear count reads;
+	/// Overlapped is a RouteInfo bit (RouteInfo.ROUTE_JOIN).
 	/// </summary>
 	public static class Flag
 	{
 		public const int Move = FLAG_MOVE;
 		public const int ACTIVE = FLAG_MOVE;
-		public const int FloorDust = 0x0004;
+		public const int FloorDust = FLAG_CLEAN;
 		public const int Overlapped = RouteInfo.ROUTE_JOIN;
 	}
 

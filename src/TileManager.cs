@@ -297,7 +297,7 @@ public class TileManager : SingletonBehaviour<TileManager>
 					string sprite_name = tile_data.files[x, y];
 					tile.CreateSprite( TILE_SPRITE_SHEET_NAME, sprite_name );
 				}
-				// Id 3 additionally marks the floor as dusty.
+				// Id 3 additionally marks the floor as clean (FloorDust is the bit the clear count reads).
 				if( tile_id == 3 ) {
 					tile.flag.Add( (int)Tile.Flag.FloorDust );
 				}

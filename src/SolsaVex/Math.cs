@@ -85,6 +85,12 @@ namespace SolsaVex
 			vec.Normalize();
 		}
 		
+		public static void Vector3Scale(ref Vector3 vec, float length)
+		{
+			// Gives the vector that length, keeping its direction.
+			vec = vec.normalized * length;
+		}
+		
 		public static float Vector3Length(Vector3 vec)
 		{
 			return vec.magnitude;

@@ -6,8 +6,8 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+	public enum ScreenOrientation { Portrait = 1 }
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 	public enum KeyCode { None = 0, Escape = 27 }
 
@@ -119,7 +119,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return button == 0 && hasTouch && touch.phase == TouchPhase.Ended; }
 		public static float GetAxis(string axisName) { return 0f; }
 		public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Escape && backDown; }
-		public static bool GetKey(KeyCode key) { return key == KeyCode.Escape && backDown; }
 	}
 
 	// Kept in memory, written to persistentDataPath/PlayerPrefs.json by Save (and Application.Quit).
@@ -177,7 +176,6 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Out("error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception e) { Out("exception: " + e); }
 		public static void Assert(bool condition) { if (!condition) Out("assertion failed"); }
 		public static void Assert(bool condition, object message) { if (!condition) Out("assertion failed: " + message); }
 		public static void Break() { }

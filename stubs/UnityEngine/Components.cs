@@ -49,7 +49,7 @@ namespace UnityEngine
 	public class Collider2D : Behaviour { }
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size { get; set; } = Vector2.one;
+		public Vector2 size { get; set; } = new Vector2(1, 1);
 		public Vector2 offset { get; set; }
 		public Vector2 center { get { return offset; } set { offset = value; } }
 
@@ -116,16 +116,12 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Texture mainTexture { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 	public class Renderer : Component
 	{
 		Material m_material;
 		public bool enabled { get; set; } = true;
 		public Material material { get { if (m_material == null) m_material = new Material(); return m_material; } set { m_material = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 	}
 	public class SpriteRenderer : Renderer
 	{
@@ -148,7 +144,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; } = "";
-		public byte[] bytes { get; internal set; } = new byte[0];
 	}
 	public class AudioClip : Object
 	{

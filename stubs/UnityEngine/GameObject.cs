@@ -63,6 +63,12 @@ namespace UnityEngine
 			if (componentType == typeof(Transform)) return m_transform;
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_gameObject = this;
+			// Unity's serializer gives a serialized field of a [Serializable] class an instance.
+			for (Type t = componentType; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.FieldType.IsClass && f.FieldType.IsSerializable && !typeof(Object).IsAssignableFrom(f.FieldType)
+						&& f.FieldType != typeof(string) && !f.FieldType.IsArray && !f.FieldType.IsGenericType && f.FieldType.GetConstructor(Type.EmptyTypes) != null && f.GetValue(c) == null)
+						f.SetValue(c, Activator.CreateInstance(f.FieldType));
 			components.Add(c);
 			if (live && activeInHierarchy && c is MonoBehaviour) Runtime.AwakeComponent((MonoBehaviour)c);
 			return c;
@@ -89,11 +95,6 @@ namespace UnityEngine
 			foreach (Component c in components) if (!c.destroyed && c is T) r.Add((T)(object)c);
 			return r.ToArray();
 		}
-		public T GetComponentInChildren<T>()
-		{
-			T[] all = GetComponentsInChildren<T>(false);
-			return all.Length > 0 ? all[0] : default(T);
-		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
@@ -107,17 +108,6 @@ namespace UnityEngine
 			foreach (Component c in go.components) if (!c.destroyed && c is T) r.Add((T)(object)c);
 			foreach (Transform t in go.m_transform.children.ToArray()) Collect(t.m_gameObject, includeInactive, r);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-			{
-				T c = t.m_gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-		public bool CompareTag(string t) { return tag == t; }
-
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value)
 		{
@@ -144,12 +134,6 @@ namespace UnityEngine
 			}
 			foreach (GameObject go in Runtime.objects.ToArray())
 				if (go.live && go.name == name && go.activeInHierarchy) return go;
-			return null;
-		}
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Runtime.objects.ToArray())
-				if (go.live && go.tag == tag && go.activeInHierarchy) return go;
 			return null;
 		}
 	}

@@ -25,7 +25,6 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : (o == null && destroyed); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-		public int GetInstanceID() { return GetHashCode(); }
 
 		public static void Destroy(Object obj) { Runtime.Destroy(obj); }
 		public static void Destroy(Object obj, float t) { Runtime.Destroy(obj); }
@@ -57,13 +56,8 @@ namespace UnityEngine
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-		public bool CompareTag(string t) { return m_gameObject.tag == t; }
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -86,12 +80,6 @@ namespace UnityEngine
 	{
 		internal bool awoken, started, onEnableSent;
 		public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine); }
-		public Coroutine StartCoroutine(string methodName) { return Runtime.StartCoroutine(this, (IEnumerator)Runtime.Call(this, methodName, null)); }
-		public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-		public void StopCoroutine(IEnumerator routine) { Runtime.StopCoroutine(this, routine); }
-		public void StopAllCoroutines() { Runtime.StopAllCoroutines(this); }
-		public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time)); }
-		IEnumerator InvokeLater(string methodName, float time) { yield return new WaitForSeconds(time); Runtime.Message(this, methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -99,7 +87,6 @@ namespace UnityEngine
 	{
 		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-		public static ScriptableObject CreateInstance(string className) { return CreateInstance(Runtime.FindType(className, typeof(ScriptableObject))); }
 	}
 
 	public class YieldInstruction { }
@@ -109,7 +96,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public class WaitForEndOfFrame : YieldInstruction { }
-	public class WaitForFixedUpdate : YieldInstruction { }
 	public class Coroutine : YieldInstruction
 	{
 		internal bool done;

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float unscaledTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeSinceLevelLoad { get { return time - Runtime.levelLoadTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int captureFramerate { get; set; }
@@ -43,13 +42,12 @@ namespace UnityEngine
 		internal static List<Animator> animators = new List<Animator>();
 		internal static int loadedLevel = -1;
 		internal static string loadedLevelName = "";
-		internal static float levelLoadTime;
 
 		internal static void Reset()
 		{
-			foreach (GameObject go in objects) go.destroyed = true;
+			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear(); pendingDestroy.Clear(); coroutines.Clear(); pendingLoads.Clear(); animators.Clear();
-			loadedLevel = -1; loadedLevelName = ""; levelLoadTime = 0;
+			loadedLevel = -1; loadedLevelName = "";
 		}
 
 		// ---- types by name ----
@@ -101,7 +99,6 @@ namespace UnityEngine
 			if (m == null) return null;
 			return Invoke(m, c, args);
 		}
-		internal static object Call(Component c, string name, object[] args) { return Message((MonoBehaviour)c, name, args); }
 		internal static object Invoke(MethodInfo m, object target, object[] args)
 		{
 			try { return m.Invoke(target, args); }
@@ -219,10 +216,6 @@ namespace UnityEngine
 			coroutines.Add(c);
 			Step(c);
 			return c;
-		}
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines) if (c.owner == (object)owner && c.routine == routine) c.done = true;
 		}
 		internal static void StopAllCoroutines(MonoBehaviour owner)
 		{
@@ -342,7 +335,6 @@ namespace UnityEngine
 				{
 					loadedLevel = index;
 					loadedLevelName = load.Key;
-					levelLoadTime = Time.time;
 					foreach (MonoBehaviour m in Behaviours()) if (Runs(m)) Message(m, "OnLevelWasLoaded", new object[] { index });
 				}
 			}

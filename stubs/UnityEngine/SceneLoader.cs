@@ -320,6 +320,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
+#pragma warning disable SYSLIB0050
 					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					if (t.Assembly != stubs && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
 					f.SetValue(dst, Remap(f.GetValue(src), map, 0));
@@ -465,7 +466,7 @@ namespace UnityEngine
 			else if (kind == "text")
 			{
 				byte[] bytes = File.ReadAllBytes(file);
-				o = new TextAsset { text = Encoding.UTF8.GetString(bytes), bytes = bytes };
+				o = new TextAsset { text = Encoding.UTF8.GetString(bytes) };
 			}
 			else if (kind == "audio") o = new AudioClip();
 			else
