@@ -66,7 +66,7 @@ namespace UnityEngine
 			// Unity's serializer gives a serialized field of a [Serializable] class an instance.
 			for (Type t = componentType; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.FieldType.IsClass && f.FieldType.IsSerializable && !typeof(Object).IsAssignableFrom(f.FieldType)
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && f.FieldType.IsClass && (f.FieldType.Attributes & System.Reflection.TypeAttributes.Serializable) != 0 && !typeof(Object).IsAssignableFrom(f.FieldType)
 						&& f.FieldType != typeof(string) && !f.FieldType.IsArray && !f.FieldType.IsGenericType && f.FieldType.GetConstructor(Type.EmptyTypes) != null && f.GetValue(c) == null)
 						f.SetValue(c, Activator.CreateInstance(f.FieldType));
 			components.Add(c);
