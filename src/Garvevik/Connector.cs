@@ -247,10 +247,6 @@ namespace Garvevik
                         }
                         catch
                         {
-                            if (onError != null)
-                            {
-                                onError(err);
-                            }
                         }
                         if (jsonList != null)
                         {

@@ -19,6 +19,13 @@ namespace Garvevik
 		{
 		}
 
+		void OnGUI()
+		{
+			if(logOnScreen && lines.Count > 0){
+				GUI.Label(new Rect(0, 0, Screen.width, Screen.height), string.Join("\n", lines));
+			}
+		}
+
 		public static void Log(string message)
 		{
 			UnityEngine.Debug.Log(message);

@@ -75,6 +75,7 @@ public class UIInput : MonoBehaviour, IScreenText
 	public string defaultText = "";
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
+	public UILabel label;
 	string mValue = "";
 
 	public string value
@@ -85,6 +86,7 @@ public class UIInput : MonoBehaviour, IScreenText
 			if (value == null) value = "";
 			if (mValue == value) return;
 			mValue = value;
+			if (label != null) label.text = value;
 			Run(onChange);
 		}
 	}

@@ -57,6 +57,7 @@ public class UITweener : MonoBehaviour
 {
 	public float duration = 1f;
 	public int tweenGroup;
+	public System.Collections.Generic.List<EventDelegate> onFinished = new System.Collections.Generic.List<EventDelegate>();
 	float elapsed;
 
 	public void Play() { Play(true); }
@@ -73,6 +74,9 @@ public class UITweener : MonoBehaviour
 	{
 		elapsed += Time.deltaTime;
 		if (elapsed >= duration)
+		{
 			enabled = false;
+			EventDelegate.Execute(onFinished);
+		}
 	}
 }

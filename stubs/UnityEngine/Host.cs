@@ -160,6 +160,7 @@ namespace UnityEngine
 				outText.Append('\n');
 				i += n;
 			}
+			foreach (string label in HostLinks.GuiLabels()) outText.Append("gui label: ").Append(label.Replace("\n", " / ")).Append('\n');
 			foreach (string label in HostLinks.GuiDrawn()) outText.Append("gui button: ").Append(label).Append('\n');
 			return outText.ToString();
 		}

@@ -24,5 +24,6 @@ namespace UnityEngine
 			return true;
 		}
 		internal static List<string> GuiDrawn() { return GUI.Drawn; }
+		internal static List<string> GuiLabels() { return GUI.Labels; }
 	}
 }

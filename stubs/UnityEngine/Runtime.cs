@@ -47,8 +47,9 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear(); pendingDestroy.Clear(); coroutines.Clear(); pendingLoads.Clear(); animators.Clear();
-			loadedLevel = -1; loadedLevelName = "";
+			loadedLevel = -1; loadedLevelName = ""; fixedTime = 0;
 		}
+		static float fixedTime;
 
 		// ---- types by name ----
 		static Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
@@ -193,7 +194,8 @@ namespace UnityEngine
 				if (r is IEnumerator && !m.destroyed) StartCoroutine(m, (IEnumerator)r);
 			}
 			List<MonoBehaviour> list = Behaviours();
-			Send(list, "FixedUpdate");
+			// FixedUpdate runs once for each fixedDeltaTime of game time that has passed.
+			for (; fixedTime + Time.fixedDeltaTime <= Time.time; fixedTime += Time.fixedDeltaTime) Send(list, "FixedUpdate");
 			Send(list, "Update");
 			StepCoroutines(false);
 			HostLinks.TweenStep(Time.deltaTime);

@@ -19,30 +19,35 @@ public class FlagTests
 	[Fact]
 	public void FlagsTestedTogetherHaveTheirOwnBits()
 	{
-		// Tile.flag: TileManager and CalcCleanTileCount test Move and FloorDust together; Clean/Dust add and remove FLAG_CLEAN; CharaBehaviour tests OBSTACLE.
-		AssertOwnBits(Tile.Flag.Move, Tile.FLAG_CLEAN, Tile.Flag.FloorDust, Tile.Flags.OBSTACLE);
+		// Tile.flag: TileManager tests Move with FloorDust (the bit Clean sets and the clear count reads); CharaBehaviour tests OBSTACLE.
+		AssertOwnBits(Tile.Flag.Move, Tile.Flag.FloorDust, Tile.Flags.OBSTACLE);
 		// RouteInfo.flag: the touch states test FRONT and CHARA_START of the OR of a tile's routes, which also carry BRANCH/Overlapped and SELECTED.
 		AssertOwnBits(RouteInfo.Flag.CHARA_START, RouteInfo.Flag.FRONT, RouteInfo.Flag.BRANCH, RouteInfo.SPRITE_NO_CREATE, RouteInfo.Flag.SELECTED);
 		Assert.Equal(RouteInfo.Flag.BRANCH, Tile.Flag.Overlapped);
 		Assert.Equal(RouteInfo.Flag.CHARA_START | RouteInfo.Flag.FRONT, RouteInfo.Flag.ROUTE_START);
+		Assert.True(Utility.IsBit(0b0101, 0b0011));   // any bit of the mask
+		Assert.False(Utility.IsBit(0b0101, 0b1010));
 	}
 
 	[Fact]
-	public void BitFlagAddRemoveAndAnyBitTests()
+	public void CleanAndDustChangeOnlyTheCleanBit()
 	{
-		var flag = new BitFlag();
-		flag.Set(Tile.Flag.Move);
-		flag.Add(Tile.Flag.FloorDust);
-		flag.Add(Tile.FLAG_CLEAN);
-		flag.Remove(Tile.FLAG_CLEAN);
-		Assert.True(flag.IsContain(Tile.Flag.Move));
-		Assert.True(flag.IsContain(Tile.Flag.FloorDust));
-		Assert.False(flag.IsContain(Tile.FLAG_CLEAN));
-		Assert.True(flag.IsContain(Tile.FLAG_CLEAN | Tile.Flag.Move));   // any bit, not all
-		Assert.False(flag.IsEqual(Tile.Flag.Move));
-		Assert.True(flag.IsEqual(Tile.Flag.Move | Tile.Flag.FloorDust));
-		Assert.True(Utility.IsBit(0b0101, 0b0011));
-		Assert.False(Utility.IsBit(0b0101, 0b1010));
+		new Engine();
+		ResourceManager.Instance.LoadPrefabs(new[] { "Prefabs/Objects/Tile" });
+		ResourceManager.Instance.LoadSpriteSheets(new[] { "Sprites/BgSheet" });
+		Tile tile = Tile.CreateTile(new GameObject("map").transform, "FloorDust");
+		tile.flag.Set(Tile.Flag.Move);
+		tile.flag.Add(Tile.Flags.OBSTACLE);
+		tile.Clean();
+		Assert.True(tile.flag.IsContain(Tile.Flag.FloorDust));
+		Assert.True(tile.flag.IsEqual(Tile.Flag.Move | Tile.Flags.OBSTACLE | Tile.FLAG_CLEAN));
+		Assert.Equal("FloorNone", tile.GetComponent<SpriteRenderer>().sprite.name);
+		tile.Dust();
+		Assert.False(tile.flag.IsContain(Tile.Flag.FloorDust));
+		Assert.Equal("FloorDust", tile.GetComponent<SpriteRenderer>().sprite.name);
+		Assert.True(tile.IsMove());
+		Assert.True(tile.flag.IsContain(Tile.FLAG_CLEAN | Tile.Flags.OBSTACLE));   // any bit, not all
+		Assert.False(tile.flag.IsEqual(Tile.Flag.Move));
 	}
 
 	static Tile NewTile()
@@ -91,7 +96,7 @@ public class FlagTests
 		Assert.Equal(3, tile.GetRouteInfoCount());
 		Assert.Same(b, tile.GetTargetRouteInfo(null));
 		Assert.Same(c, tile.GetTargetRouteInfo(null, false));
-		Assert.Same(c, tile.GetWorkingRouteInfo(null));   // first used channel whose to is 4
+		Assert.Same(b, tile.GetWorkingRouteInfo(null));   // first used channel whose to is 4 (a has an exit)
 
 		var infos = new List<RouteInfo> { a };
 		Assert.Equal(4, tile.GetRouteInfos(ref infos).Count);   // appends to the caller's list

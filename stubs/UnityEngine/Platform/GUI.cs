@@ -23,7 +23,10 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static void Label(Rect position, string text) { }
+		// Texts of the labels drawn in the last OnGUI pass.
+		public static List<string> Labels = new List<string>();
+
+		public static void Label(Rect position, string text) { Labels.Add(text); }
 
 		// True if a button with that label was drawn in the last pass; that button returns true once in the next pass.
 		public static bool Tap(string label)
@@ -39,6 +42,7 @@ namespace UnityEngine
 		public static void BeginFrame()
 		{
 			Drawn.Clear();
+			Labels.Clear();
 			if (!tapKept)
 				tapped = null;
 			tapKept = false;
@@ -47,6 +51,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			Drawn.Clear();
+			Labels.Clear();
 			tapped = null;
 			tapKept = false;
 			skin = null;

@@ -12,8 +12,9 @@ namespace UnityEngine
 {
 	public class WWW : IDisposable
 	{
-		static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(10) };
-		static readonly List<Task> pending = new List<Task>();
+		static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(60) };
+		// Requests under way, each with the real time until which frames still wait for it.
+		static readonly List<KeyValuePair<Task, DateTime>> pending = new List<KeyValuePair<Task, DateTime>>();
 
 		volatile bool done;
 		string _error;
@@ -49,7 +50,7 @@ namespace UnityEngine
 			}
 			Task task = Task.Run(() => Send(request));
 			lock (pending)
-				pending.Add(task);
+				pending.Add(new KeyValuePair<Task, DateTime>(task, DateTime.UtcNow.AddSeconds(3)));
 		}
 
 		async Task Send(HttpRequestMessage request)
@@ -96,16 +97,20 @@ namespace UnityEngine
 			return HttpUtility.UrlEncode(s, Encoding.UTF8);
 		}
 
-		// Blocks (up to 5 s real time) while any request is under way; Host.Frame calls it.
+		// Frames wait for a request under way, 3 s of real time at most in all; after that game
+		// time goes on without it, so the game's own timeout can run out. Host.Frame calls it.
 		public static void WaitPending()
 		{
-			Task[] tasks;
+			KeyValuePair<Task, DateTime>[] tasks;
 			lock (pending) {
-				pending.RemoveAll(t => t.IsCompleted);
+				pending.RemoveAll(p => p.Key.IsCompleted || p.Value <= DateTime.UtcNow);
 				tasks = pending.ToArray();
 			}
-			if (tasks.Length > 0)
-				Task.WaitAll(tasks, 5000);
+			foreach (var p in tasks) {
+				TimeSpan left = p.Value - DateTime.UtcNow;
+				if (left > TimeSpan.Zero)
+					p.Key.Wait(left);
+			}
 		}
 	}
 
