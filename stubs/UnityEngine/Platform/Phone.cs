@@ -113,6 +113,9 @@ namespace UnityEngine
 				batteryObject = (string)args[0];
 				levelMethod = (string)args[1];
 				stateMethod = (string)args[2];
+				// As Android's sticky battery broadcast does, the receiver hears the current state at once.
+				Host.SendMessage(batteryObject, levelMethod, BatteryLevel);
+				Host.SendMessage(batteryObject, stateMethod, BatteryState);
 				return null;
 			case Bridge + ".getBatteryLevel":
 				return BatteryLevel;
