@@ -28,6 +28,7 @@ static class Program
 			if (line == "quit") break;
 			Run(line);
 		}
+		PlayerPrefs.Save(); // as Unity does when the app quits
 		return 0;
 	}
 

@@ -1,5 +1,6 @@
 // Stand-in for the Unity player's host side: the driver that the Player program and the tests use (start, frames, input, screen text).
 using System;
+using System.Reflection;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -50,8 +51,43 @@ namespace UnityEngine
 			Debug.isDebugBuild = development;
 			PlayerPrefs.Load();
 			HostLinks.ResetAll();
+			ResetGameStatics();
 			Application.LoadLevel(firstScene);
 			Runtime.CompleteLoads();
+		}
+
+		// A new launch is a new process: the game's static fields go back to the values they had
+		// when the first launch began (collections are copied, so later changes don't reach them).
+		static Dictionary<FieldInfo, object> initialStatics;
+		static void ResetGameStatics()
+		{
+			if (initialStatics == null)
+			{
+				initialStatics = new Dictionary<FieldInfo, object>();
+				Assembly game;
+				try { game = Assembly.Load("Game"); } catch { return; }
+				foreach (Type t in game.GetTypes())
+				{
+					if (t.ContainsGenericParameters) continue;
+					System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral && !f.IsInitOnly) initialStatics[f] = Copy(f.GetValue(null));
+				}
+				return;
+			}
+			foreach (KeyValuePair<FieldInfo, object> p in initialStatics) p.Key.SetValue(null, Copy(p.Value));
+		}
+		static object Copy(object v)
+		{
+			if (v is Array) return ((Array)v).Clone();
+			if (v is System.Collections.IList || v is System.Collections.IDictionary)
+			{
+				object c = Activator.CreateInstance(v.GetType());
+				if (v is System.Collections.IList) foreach (object o in (System.Collections.IList)v) ((System.Collections.IList)c).Add(o);
+				else foreach (System.Collections.DictionaryEntry e in (System.Collections.IDictionary)v) ((System.Collections.IDictionary)c).Add(e.Key, e.Value);
+				return c;
+			}
+			return v;
 		}
 
 		public static void Frame() { Runtime.Frame(); }

@@ -11,10 +11,12 @@ public class SystemTests
 	[Fact]
 	public void BackKeyCallsOnlyTheLatestCallbackOncePerPress()
 	{
+		var run = new Engine();
 		GarvevikConfig.UseSoundManager = true;   // as BootScene's launcher sets them (CheckAudioListener needs the listener)
 		GarvevikConfig.ProjectSoundIDName = "SampleSoundID";
 		GarvevikConfig.UseSplashScene = false;
-		var run = new Engine("GarvevikSystem");
+		Application.LoadLevel("GarvevikSystem");
+		Host.Frame();
 		Host.Frame();
 		GarvevikSystem system = SingletonMonoBehaviour<GarvevikSystem>.Instance;
 		Assert.NotNull(system);

@@ -33,10 +33,12 @@ public class TransferLoadTests : IDisposable
 		server.Start();
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + server.Port);
 		// GarvevikSystem as BootScene's launcher configures it.
+		var run = new Engine();
 		GarvevikConfig.UseServerAPI = true; GarvevikConfig.ProjectServerAPIName = "ClientServerAPI"; GarvevikConfig.serverAPIName = "garvevik040";
 		GarvevikConfig.resourceVersion = "1"; GarvevikConfig.UseSoundManager = true; GarvevikConfig.ProjectSoundIDName = "SampleSoundID";
 		GarvevikConfig.UseSplashScene = false;
-		var run = new Engine("GarvevikSystem");
+		Application.LoadLevel("GarvevikSystem");
+		Host.Frame();
 		Host.Frame();
 
 		var stages = new string[80];
