@@ -1,6 +1,5 @@
 using System.Linq;
 using BrateNor;
-using Data;
 using UnityEngine;
 using Xunit;
 using static StageSelectTests;
@@ -116,7 +115,6 @@ public class OptionTests
 	{
 		var run = Enter();
 		Phone.SetRinger("silent");
-		Host.Frame();
 		Assert.True(Sound.volume.Mute);
 		Assert.True(Source("bgm01_title").mute);
 		run.Tap("Building0/Floor0/Door1");
