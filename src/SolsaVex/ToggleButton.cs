@@ -3,10 +3,10 @@ using UnityEngine;
 namespace SolsaVex
 {
 	/// <summary>
-	/// A button with three looks: Normal, Press (held down) and Disable. Its UIButton takes clicks
-	/// unless it is disabled.
+	/// A button with three looks: Normal, Press (held down) and Disable, shown through its UIButton's
+	/// state. The UIButton takes clicks unless it is disabled.
 	/// </summary>
-	public class ToggleButton : MonoBehaviour, IScreenText
+	public class ToggleButton : MonoBehaviour
 	{
 		public enum State
 		{
@@ -23,9 +23,10 @@ namespace SolsaVex
 			var button = GetComponent<UIButton>();
 			if(button != null){
 				button.isEnabled = state != State.Disable;
+				if(state == State.Press){
+					button.state = UIButtonColor.State.Pressed;
+				}
 			}
 		}
-
-		public string ScreenText { get { return state.ToString(); } }
 	}
 }

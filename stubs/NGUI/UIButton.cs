@@ -47,7 +47,7 @@ public class UIButton : UIButtonColor, IScreenText
 		{
 			bool on = isEnabled;
 			string s = "button: " + (on ? "enabled" : "disabled");
-			if (on && state == State.Disabled) s += " (state Disabled)";
+			if (on && state != State.Normal) s += " (state " + state + ")";
 			return s;
 		}
 	}
