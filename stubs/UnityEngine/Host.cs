@@ -182,17 +182,25 @@ namespace UnityEngine
 			StringBuilder sb = new StringBuilder();
 			foreach (GameObject go in Runtime.objects.ToArray())
 				if (go.live && go.transform.m_parent == null && go.activeInHierarchy) DescribeTree(go, sb);
-			// Runs of objects with the same path that show no text (e.g. map tiles) print once, with their count.
+			// Runs of objects with the same path that show no text (e.g. map tiles) print once, with their count and positions.
 			StringBuilder outText = new StringBuilder();
 			string[] lines = sb.ToString().Split('\n');
 			for (int i = 0; i < lines.Length - 1; )
 			{
-				string path = lines[i].Split(new[] { " | ", " @ " }, StringSplitOptions.None)[0];
+				string[] first = lines[i].Split(new[] { " @ " }, StringSplitOptions.None);
 				int n = 1;
 				while (lines[i].IndexOf(" | ") < 0 && i + n < lines.Length - 1 && lines[i + n].IndexOf(" | ") < 0
-					&& lines[i + n].Split(new[] { " @ " }, StringSplitOptions.None)[0] == path) n++;
-				outText.Append(lines[i]);
-				if (n > 1) outText.Append(" (x").Append(n).Append(')');
+					&& lines[i + n].Split(new[] { " @ " }, StringSplitOptions.None)[0] == first[0]) n++;
+				if (n == 1) outText.Append(lines[i]);
+				else
+				{
+					outText.Append(first[0]).Append(" (x").Append(n).Append(')');
+					for (int k = 0; k < n; k++)
+					{
+						string[] parts = lines[i + k].Split(new[] { " @ " }, StringSplitOptions.None);
+						if (parts.Length > 1) outText.Append(k == 0 ? " @ " : " ").Append(parts[1]);
+					}
+				}
 				outText.Append('\n');
 				i += n;
 			}
