@@ -18,7 +18,6 @@ namespace UnityEngine
 		static int ringer = 2;
 		static int headset = 1;
 		static string muteObject, ringerMethod, headsetMethod;
-		static string batteryObject, levelMethod, stateMethod;
 
 		class Dialog { public string obj, method; }
 		static readonly List<Dialog> dialogs = new List<Dialog>();
@@ -28,7 +27,6 @@ namespace UnityEngine
 			ringer = 2;
 			headset = 1;
 			muteObject = ringerMethod = headsetMethod = null;
-			batteryObject = levelMethod = stateMethod = null;
 			dialogs.Clear();
 			Social.ResetActive();
 		}
@@ -110,12 +108,10 @@ namespace UnityEngine
 				return null;
 			}
 			case Bridge + ".initBatteryListener":
-				batteryObject = (string)args[0];
-				levelMethod = (string)args[1];
-				stateMethod = (string)args[2];
-				// As Android's sticky battery broadcast does, the receiver hears the current state at once.
-				Host.SendMessage(batteryObject, levelMethod, BatteryLevel);
-				Host.SendMessage(batteryObject, stateMethod, BatteryState);
+				// args: object name, level method, state method. As Android's sticky battery broadcast
+				// does, the receiver hears the current state at once (the phone's battery never changes).
+				Host.SendMessage((string)args[0], (string)args[1], BatteryLevel);
+				Host.SendMessage((string)args[0], (string)args[2], BatteryState);
 				return null;
 			case Bridge + ".getBatteryLevel":
 				return BatteryLevel;
