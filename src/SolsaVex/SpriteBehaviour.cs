@@ -45,11 +45,6 @@ namespace SolsaVex
 			return go;
 		}
 
-		public virtual void Init()
-		{
-			_cacheTransform = transform;
-		}
-
 		/// <summary>
 		/// Shows the named sprite of a sprite sheet that ResourceManager has loaded.
 		/// </summary>

@@ -21,7 +21,6 @@ namespace SolsaVex.TiledMap
 	{
 		public string name;
 		public int width;
-		public int height;
 		public List<int> data;
 
 		public int GetTileId(int x, int y)

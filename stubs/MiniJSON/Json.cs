@@ -1,8 +1,6 @@
 // Stand-in for MiniJSON's Json: the work is handed to System.Text.Json; objects come back as Dictionary<string,object>, arrays as List<object>, numbers as long or double.
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -79,16 +77,10 @@ namespace MiniJSON
 				foreach (object x in list)
 					Write(w, x);
 				w.WriteEndArray();
-			} else if (value is char c) {
-				w.WriteStringValue(c.ToString());
-			} else if (value is float f) {
-				w.WriteRawValue(f.ToString("R", CultureInfo.InvariantCulture));
-			} else if (value is double || value is decimal) {
-				w.WriteNumberValue(Convert.ToDouble(value, CultureInfo.InvariantCulture));
-			} else if (value is int || value is long || value is short || value is sbyte || value is byte || value is uint || value is ulong || value is ushort) {
-				w.WriteNumberValue(Convert.ToDecimal(value, CultureInfo.InvariantCulture));
+			} else if (value is double d) {
+				w.WriteNumberValue(d);
 			} else {
-				w.WriteStringValue(value.ToString());
+				w.WriteNumberValue((long)value);
 			}
 		}
 	}

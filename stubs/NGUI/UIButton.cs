@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class UIButtonColor : MonoBehaviour
 {
-	public enum State { Normal, Hover, Pressed, Disabled }
+	public enum State { Normal, Pressed, Disabled }
 
 	public State state = State.Normal;
 }
@@ -73,8 +73,6 @@ public class UIInput : MonoBehaviour, IScreenText
 	public static UIInput current;
 
 	public string defaultText = "";
-	public List<EventDelegate> onChange = new List<EventDelegate>();
-	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public UILabel label;
 	string mValue = "";
 
@@ -87,22 +85,10 @@ public class UIInput : MonoBehaviour, IScreenText
 			if (mValue == value) return;
 			mValue = value;
 			if (label != null) label.text = value;
-			Run(onChange);
 		}
 	}
 
 	public string text { get { return mValue; } }
-
-	// The keyboard's Done key: runs onSubmit with current set.
-	public void Submit() { Run(onSubmit); }
-
-	void Run(List<EventDelegate> list)
-	{
-		UIInput prev = current;
-		current = this;
-		try { EventDelegate.Execute(list); }
-		finally { current = prev; }
-	}
 
 	public string ScreenText { get { return "input: " + (mValue.Length > 0 ? mValue : "(" + defaultText + ")"); } }
 }

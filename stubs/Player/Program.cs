@@ -77,15 +77,15 @@ static class Program
 				case "back": Host.Back(); return;
 				case "ringer":
 					if (w.Length < 2) break;
-					Links.Ringer(w[1]);
+					Phone.SetRinger(w[1]);
 					return;
 				case "headset":
 					if (w.Length < 2 || (w[1] != "in" && w[1] != "out")) break;
-					Links.Headset(w[1] == "in");
+					Phone.SetHeadset(w[1] == "in");
 					return;
 				case "dialog":
 					if (w.Length < 2 || (w[1] != "ok" && w[1] != "cancel")) break;
-					Links.Dialog(w[1] == "ok");
+					Phone.AnswerDialog(w[1] == "ok");
 					return;
 			}
 		}

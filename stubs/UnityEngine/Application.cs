@@ -9,7 +9,7 @@ namespace UnityEngine
 	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 	public enum ScreenOrientation { Portrait = 1 }
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Application
 	{
@@ -24,8 +24,6 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { Runtime.RequestLoad(name, false); }
 		public static void LoadLevelAdditive(string name) { Runtime.RequestLoad(name, true); }
 		public static bool isLoadingLevel { get { return Runtime.pendingLoads.Count > 0; } }
-		public static int loadedLevel { get { return Runtime.loadedLevel; } }
-		public static string loadedLevelName { get { return Runtime.loadedLevelName; } }
 
 		public static void OpenURL(string url) { Host.Report("url: " + url); }
 		public static void Quit()
@@ -68,11 +66,9 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
 		public Vector2 deltaPosition { get; internal set; }
 		public TouchPhase phase { get; internal set; }
-		public int tapCount { get { return 1; } }
 	}
 
 	// One finger, driven by Host.Touch/Move/Release: each queued event shows in one frame.
@@ -110,7 +106,6 @@ namespace UnityEngine
 		}
 		internal static void EndFrame() { }
 
-		public static Touch[] touches { get { return hasTouch ? new Touch[] { touch } : new Touch[0]; } }
 		public static int touchCount { get { return hasTouch ? 1 : 0; } }
 		public static Touch GetTouch(int index) { if (!hasTouch || index != 0) throw new ArgumentException("Index out of bounds."); return touch; }
 		public static Vector3 mousePosition { get { return hasTouch ? (Vector3)touch.position : Vector3.zero; } }
@@ -152,11 +147,8 @@ namespace UnityEngine
 			File.WriteAllText(FilePath, JsonSerializer.Serialize(o, new JsonSerializerOptions { WriteIndented = true }));
 		}
 		public static int GetInt(string key, int defaultValue) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static float GetFloat(string key, float defaultValue) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static void SetInt(string key, int value) { values[key] = value; }
 		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value ?? ""; }
@@ -171,13 +163,10 @@ namespace UnityEngine
 		public static bool isDebugBuild { get; internal set; }
 		static void Out(string s) { if (isDebugBuild) Host.Report("log: " + s); }
 		public static void Log(object message) { Out(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Out("warning: " + message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Out("error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void Assert(bool condition) { if (!condition) Out("assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) Out("assertion failed: " + message); }
 		public static void Break() { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}

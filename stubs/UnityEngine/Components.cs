@@ -8,7 +8,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize { get; set; } = 5f;
-		public bool orthographic { get; set; } = true;
 
 		// The enabled camera tagged MainCamera.
 		public static Camera main
@@ -43,7 +42,6 @@ namespace UnityEngine
 	}
 	public class BoxCollider : Collider
 	{
-		public Vector3 size { get; set; } = Vector3.one;
 		public Vector3 center { get; set; }
 	}
 	public class Collider2D : Behaviour { }
@@ -65,10 +63,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Vector2 point { get; internal set; }
-		public float distance { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public static implicit operator bool(RaycastHit2D h) { return h.collider != null; }
 	}
 
 	public static class Physics2D
@@ -99,7 +93,7 @@ namespace UnityEngine
 				Rect r = c.WorldRect();
 				float t0 = 0, t1 = float.MaxValue;
 				if (!Slab(origin.x, d.x, r.xMin, r.xMax, ref t0, ref t1) || !Slab(origin.y, d.y, r.yMin, r.yMax, ref t0, ref t1)) continue;
-				if (t0 < bestT) { bestT = t0; best = new RaycastHit2D { collider = c, point = origin + d * t0, distance = t0 }; }
+				if (t0 < bestT) { bestT = t0; best = new RaycastHit2D { collider = c }; }
 			}
 			return best;
 		}
@@ -139,7 +133,6 @@ namespace UnityEngine
 	public class Sprite : Object
 	{
 		public Texture texture { get; internal set; }
-		public Rect rect { get; internal set; }
 	}
 	public class TextAsset : Object
 	{
@@ -147,7 +140,6 @@ namespace UnityEngine
 	}
 	public class AudioClip : Object
 	{
-		public float length { get { return 0f; } }
 	}
 
 	public class AudioListener : Behaviour

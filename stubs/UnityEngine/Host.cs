@@ -50,7 +50,9 @@ namespace UnityEngine
 			Directory.CreateDirectory(DataPath);
 			Debug.isDebugBuild = development;
 			PlayerPrefs.Load();
-			HostLinks.ResetAll();
+			DG.Tweening.DOTween.ResetAll();
+			GUI.Reset();
+			Phone.Reset();
 			ResetGameStatics();
 			Application.LoadLevel(firstScene);
 			Runtime.CompleteLoads();
@@ -117,8 +119,8 @@ namespace UnityEngine
 		public static bool Tap(string nameOrPath)
 		{
 			GameObject go = FindActive(nameOrPath);
-			if (go != null && HostLinks.NguiTap(go)) return true;
-			return HostLinks.GuiTap(nameOrPath);
+			if (go != null) { UICamera.Tap(go); return true; }
+			return GUI.Tap(nameOrPath);
 		}
 		public static void Touch(float x, float y) { Input.Enqueue(TouchPhase.Began, new Vector2(x, y)); }
 		public static void Move(float x, float y) { Input.Enqueue(TouchPhase.Moved, new Vector2(x, y)); }
@@ -127,7 +129,9 @@ namespace UnityEngine
 		public static bool Type(string nameOrPath, string text)
 		{
 			GameObject go = FindActive(nameOrPath);
-			return go != null && HostLinks.SetInput(go, text);
+			UIInput input = go == null ? null : go.GetComponent<UIInput>();
+			if (input != null) input.value = text;
+			return input != null;
 		}
 
 		// UnitySendMessage: the active object of that name; the method with the string argument, or with none.
@@ -204,8 +208,8 @@ namespace UnityEngine
 				outText.Append('\n');
 				i += n;
 			}
-			foreach (string label in HostLinks.GuiLabels()) outText.Append("gui label: ").Append(label.Replace("\n", " / ")).Append('\n');
-			foreach (string label in HostLinks.GuiDrawn()) outText.Append("gui button: ").Append(label).Append('\n');
+			foreach (string label in GUI.Labels) outText.Append("gui label: ").Append(label.Replace("\n", " / ")).Append('\n');
+			foreach (string label in GUI.Drawn) outText.Append("gui button: ").Append(label).Append('\n');
 			return outText.ToString();
 		}
 		static void DescribeTree(GameObject go, StringBuilder sb)

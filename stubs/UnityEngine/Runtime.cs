@@ -11,24 +11,19 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static float unscaledTime { get; internal set; }
-		public static float realtimeSinceStartup { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeScale { get; set; } = 1f;
 		public static int captureFramerate { get; set; }
 		public static int frameCount { get; internal set; }
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0;
-			fixedDeltaTime = 0.02f; timeScale = 1f; captureFramerate = 0; frameCount = 0;
+			deltaTime = unscaledDeltaTime = time = 0;
+			fixedDeltaTime = 0.02f; captureFramerate = 0; frameCount = 0;
 		}
 		internal static void Advance()
 		{
 			unscaledDeltaTime = captureFramerate > 0 ? 1f / captureFramerate : 1f / 30f;
-			deltaTime = unscaledDeltaTime * timeScale;
+			deltaTime = unscaledDeltaTime;
 			time += deltaTime;
-			unscaledTime += unscaledDeltaTime;
-			realtimeSinceStartup += unscaledDeltaTime;
 			frameCount++;
 		}
 	}
@@ -40,14 +35,12 @@ namespace UnityEngine
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<KeyValuePair<string, bool>> pendingLoads = new List<KeyValuePair<string, bool>>();
 		internal static List<Animator> animators = new List<Animator>();
-		internal static int loadedLevel = -1;
-		internal static string loadedLevelName = "";
 
 		internal static void Reset()
 		{
 			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			objects.Clear(); pendingDestroy.Clear(); coroutines.Clear(); pendingLoads.Clear(); animators.Clear();
-			loadedLevel = -1; loadedLevelName = ""; fixedTime = 0;
+			fixedTime = 0;
 		}
 		static float fixedTime;
 
@@ -184,7 +177,7 @@ namespace UnityEngine
 		internal static void Frame()
 		{
 			Time.Advance();
-			HostLinks.WaitPending();
+			WWW.WaitPending();
 			Input.BeginFrame();
 			foreach (MonoBehaviour m in Behaviours())
 			{
@@ -198,10 +191,10 @@ namespace UnityEngine
 			for (; fixedTime + Time.fixedDeltaTime <= Time.time; fixedTime += Time.fixedDeltaTime) Send(list, "FixedUpdate");
 			Send(list, "Update");
 			StepCoroutines(false);
-			HostLinks.TweenStep(Time.deltaTime);
+			DG.Tweening.DOTween.Step(Time.deltaTime);
 			foreach (Animator a in animators.ToArray()) a.Step();
 			Send(Behaviours(), "LateUpdate");
-			HostLinks.GUIBeginFrame();
+			GUI.BeginFrame();
 			Send(Behaviours(), "OnGUI");
 			StepCoroutines(true);
 			DestroyPending();
@@ -334,11 +327,7 @@ namespace UnityEngine
 				int index = SceneLoader.LoadScene(load.Key);
 				Host.Report("scene: " + load.Key);
 				if (!load.Value)
-				{
-					loadedLevel = index;
-					loadedLevelName = load.Key;
 					foreach (MonoBehaviour m in Behaviours()) if (Runs(m)) Message(m, "OnLevelWasLoaded", new object[] { index });
-				}
 			}
 		}
 	}

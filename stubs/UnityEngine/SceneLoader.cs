@@ -358,10 +358,10 @@ namespace UnityEngine
 	}
 
 	// Reads Assets/Client/Resources: X.prefab.json (prefab), X.asset.json (ScriptableObject), X.json/X.txt (TextAsset),
-	// X.png/X.jpg (Texture2D or Sprite; a text placeholder lists sprite names), X.wav/X.mp3/X.ogg (AudioClip). Each asset is loaded once.
+	// X.png (Texture2D or Sprite; a text placeholder lists sprite names), X.wav (AudioClip). Each asset is loaded once.
 	public static class Resources
 	{
-		static readonly string[] exts = { ".prefab.json", ".asset.json", ".json", ".txt", ".bytes", ".png", ".jpg", ".wav", ".mp3", ".ogg" };
+		static readonly string[] exts = { ".prefab.json", ".asset.json", ".json", ".txt", ".png", ".wav" };
 		static Dictionary<string, Object> cache = new Dictionary<string, Object>();
 		internal static void Reset() { cache.Clear(); }
 		static string Dir { get { return Path.Combine(Host.ProjectRoot, "Assets", "Client", "Resources"); } }
@@ -380,31 +380,17 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
-		public static Object[] LoadAll(string path, Type type)
+		public static T[] LoadAll<T>(string path) where T : Object
 		{
 			List<Object> r = new List<Object>();
 			string b = Path.Combine(Dir, path);
 			foreach (string ext in exts)
-				if (File.Exists(b + ext)) AddAll(b + ext, path, ext, type, r);
-			if (Directory.Exists(b))
-			{
-				string[] files = Directory.GetFiles(b, "*", SearchOption.AllDirectories);
-				Array.Sort(files, StringComparer.Ordinal);
-				foreach (string f in files)
-				{
-					string ext = Array.Find(exts, e => f.EndsWith(e, StringComparison.OrdinalIgnoreCase));
-					if (ext == null) continue;
-					string rel = Path.GetRelativePath(Dir, f).Replace('\\', '/');
-					AddAll(f, rel.Substring(0, rel.Length - ext.Length), ext, type, r);
-				}
-			}
-			return r.ToArray();
+				if (File.Exists(b + ext)) AddAll(b + ext, path, ext, typeof(T), r);
+			return Array.ConvertAll(r.ToArray(), o => (T)o);
 		}
 		static void AddAll(string file, string path, string ext, Type type, List<Object> r)
 		{
-			if (type == typeof(Sprite) && (ext == ".png" || ext == ".jpg"))
+			if (type == typeof(Sprite) && ext == ".png")
 			{
 				Texture tex = (Texture)LoadFile(file, path, ext, typeof(Texture));
 				if (tex.spriteNames.Length == 0) { r.Add(LoadFile(file, path, ext, typeof(Sprite))); return; }
@@ -425,8 +411,7 @@ namespace UnityEngine
 		static Object LoadFile(string file, string path, string ext, Type type)
 		{
 			string name = Path.GetFileName(path);
-			string kind = ext == ".prefab.json" ? "prefab" : ext == ".asset.json" ? "asset" : ext == ".png" || ext == ".jpg" ? "image"
-				: ext == ".wav" || ext == ".mp3" || ext == ".ogg" ? "audio" : "text";
+			string kind = ext == ".prefab.json" ? "prefab" : ext == ".asset.json" ? "asset" : ext == ".png" ? "image" : ext == ".wav" ? "audio" : "text";
 			if (kind == "image" && type == typeof(Sprite))
 			{
 				Texture tex = (Texture)LoadFile(file, path, ext, typeof(Texture));

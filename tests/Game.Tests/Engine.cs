@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -34,4 +35,10 @@ public class Engine
 	public bool Printed(string line) { lock (Lines) return Lines.Contains(line); }
 	public bool PrintedStart(string prefix) { lock (Lines) return Lines.Exists(l => l.StartsWith(prefix)); }
 	public List<string> Errors() { lock (Lines) return Lines.FindAll(l => l.StartsWith("error:")); }
+	public int Count(string line) { lock (Lines) return Lines.Count(l => l == line); }
+
+	// The active object with that name or path (as `tap` finds it): shown, its label's text, its button's state.
+	public static bool Shown(string path) { return Host.FindActive(path) != null; }
+	public static string Label(string path) { return Host.FindActive(path).GetComponent<UILabel>().text; }
+	public static bool Enabled(string button) { return Host.FindActive(button).GetComponent<UIButton>().isEnabled; }
 }

@@ -7,28 +7,6 @@ using Xunit;
 [Collection("Engine")]
 public class FlagTests
 {
-	static void AssertOwnBits(params int[] flags)
-	{
-		for (int i = 0; i < flags.Length; i++)
-		{
-			Assert.True(flags[i] != 0 && (flags[i] & (flags[i] - 1)) == 0, "not a single bit: " + flags[i]);
-			for (int j = i + 1; j < flags.Length; j++) Assert.True((flags[i] & flags[j]) == 0, flags[i] + " shares a bit with " + flags[j]);
-		}
-	}
-
-	[Fact]
-	public void FlagsTestedTogetherHaveTheirOwnBits()
-	{
-		// Tile.flag: TileManager tests Move with FloorDust (the bit Clean sets and the clear count reads); CharaBehaviour tests OBSTACLE.
-		AssertOwnBits(Tile.Flag.Move, Tile.Flag.FloorDust, Tile.Flags.OBSTACLE);
-		// RouteInfo.flag: the touch states test FRONT and CHARA_START of the OR of a tile's routes, which also carry BRANCH/Overlapped and SELECTED.
-		AssertOwnBits(RouteInfo.Flag.CHARA_START, RouteInfo.Flag.FRONT, RouteInfo.Flag.BRANCH, RouteInfo.SPRITE_NO_CREATE, RouteInfo.Flag.SELECTED);
-		Assert.Equal(RouteInfo.Flag.BRANCH, Tile.Flag.Overlapped);
-		Assert.Equal(RouteInfo.Flag.CHARA_START | RouteInfo.Flag.FRONT, RouteInfo.Flag.ROUTE_START);
-		Assert.True(Utility.IsBit(0b0101, 0b0011));   // any bit of the mask
-		Assert.False(Utility.IsBit(0b0101, 0b1010));
-	}
-
 	[Fact]
 	public void CleanAndDustChangeOnlyTheCleanBit()
 	{

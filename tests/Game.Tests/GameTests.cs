@@ -5,6 +5,7 @@ using DG.Tweening;
 using SolsaVex;
 using UnityEngine;
 using Xunit;
+using static Engine;
 
 // Drives GameScene as the start does: a stage chosen through the save, routes drawn by touch at the tiles' screen points.
 static class Room
@@ -49,10 +50,6 @@ static class Room
 	public static void Play(string button = "StartButton") { Assert.True(Host.Tap(button)); Host.Wait(12); }
 
 	public static CharaBehaviour Chara(int i = 0) { return ObjectManager.Instance.charas[i]; }
-	public static string Text(string path) { return Host.FindActive(path).GetComponent<UILabel>().text; }
-	public static bool Shown(string path) { return Host.FindActive(path) != null; }
-	public static bool Enabled(string button) { return Host.FindActive(button).GetComponent<UIButton>().isEnabled; }
-	public static int Count(Engine run, string line) { lock (run.Lines) return run.Lines.Count(l => l == line); }
 }
 
 // Issue 8: the game scene's jobs and the rules they rest on.
@@ -63,30 +60,30 @@ public class GameTests
 	public void EnteringAStageShowsItAndBuildsItsBoard()
 	{
 		Room.Enter(3);
-		Assert.Equal("3. Trash Box", Room.Text("Header/StageLabel"));
-		Assert.Equal("Trash Box", Room.Text("Header/StageNameLabel"));
-		Assert.Equal("Room3", Room.Text("Header/StageNumberLabel"));
-		Assert.Equal("3", Room.Text("Header/KeyCount"));
+		Assert.Equal("3. Trash Box", Label("Header/StageLabel"));
+		Assert.Equal("Trash Box", Label("Header/StageNameLabel"));
+		Assert.Equal("Room3", Label("Header/StageNumberLabel"));
+		Assert.Equal("3", Label("Header/KeyCount"));
 		Assert.Equal((3f, 3f), (TileManager.Instance.size.x, TileManager.Instance.size.y));
 		Assert.Equal(8, Enumerable.Range(0, 9).Count(i => TileManager.Instance.GetTile(i % 3, i / 3).IsMove()));
 		Assert.Single(ObjectManager.Instance.charas);
-		Assert.Equal("7", Room.Text("WalkCounter(Clone)/Label"));
+		Assert.Equal("7", Label("WalkCounter(Clone)/Label"));
 		Assert.Single(ObjectManager.Instance.trashes);
 		Assert.Same(TileManager.Instance.GetTile(2, 0).trashBox, Assert.Single(ObjectManager.Instance.TrashBoxes));
-		Assert.False(Room.Enabled("StartButton"));
+		Assert.False(Enabled("StartButton"));
 	}
 
 	[Fact]
 	public void StageLabelsFollowTheSavedIndexAndTheClear()
 	{
 		Room.Enter(0);   // nothing saved yet: stage 1, written back
-		Assert.Equal("1. First Sweep", Room.Text("Header/StageLabel"));
+		Assert.Equal("1. First Sweep", Label("Header/StageLabel"));
 		Assert.Equal(1, UserData.Instance.GetInt("current_stage_index"));
 
 		Room.Enter(66, () => UserData.Instance.SetInt("stage_clear66", 1));   // a window stage, by letter; cleared: no keys left
-		Assert.Equal("B. Meet Up", Room.Text("Header/StageLabel"));
-		Assert.Equal("RoomB", Room.Text("Header/StageNumberLabel"));
-		Assert.Equal("0", Room.Text("Header/KeyCount"));
+		Assert.Equal("B. Meet Up", Label("Header/StageLabel"));
+		Assert.Equal("RoomB", Label("Header/StageNumberLabel"));
+		Assert.Equal("0", Label("Header/KeyCount"));
 		Assert.Equal(Color.gray, Host.FindActive("Header/KeyCount").GetComponent<UILabel>().color);
 	}
 
@@ -96,9 +93,9 @@ public class GameTests
 		Room.Enter(3);
 		Room.Draw((0, 0), (0, 1), (0, 2));
 		Assert.Equal(5, Room.Chara().GetWalkCount());
-		Assert.Equal("5", Room.Text("WalkCounter(Clone)/Label"));
+		Assert.Equal("5", Label("WalkCounter(Clone)/Label"));
 		Assert.Equal(new[] { (0, 0), (0, 1), (0, 2) }, Room.Chara().routeInfos.Select(r => ((int)r.tile.GetPosition().x, (int)r.tile.GetPosition().y)));
-		Assert.True(Room.Enabled("StartButton"));
+		Assert.True(Enabled("StartButton"));
 	}
 
 	[Fact]
@@ -137,14 +134,14 @@ public class GameTests
 		Assert.Equal((2, 6), (red.routeInfos.Count, red.GetWalkCount()));
 		Room.Draw((0, 0));                    // the start tile tapped: route gone
 		Assert.Equal((1, 7), (red.routeInfos.Count, red.GetWalkCount()));
-		Assert.False(Room.Enabled("StartButton"));
+		Assert.False(Enabled("StartButton"));
 
 		Room.Draw((0, 0), (0, 1), (0, 2));
 		Assert.True(Host.Tap("ResetButton"));
 		Host.Wait(0.2f);
 		Assert.Equal((1, 7), (red.routeInfos.Count, red.GetWalkCount()));
-		Assert.False(Room.Enabled("StartButton"));
-		Assert.False(Room.Enabled("ResetButton"));
+		Assert.False(Enabled("StartButton"));
+		Assert.False(Enabled("ResetButton"));
 	}
 
 	[Fact]
@@ -163,7 +160,7 @@ public class GameTests
 
 		Assert.True(Host.Tap("ResetButton"));
 		Host.Wait(3);
-		Assert.Equal(2, Room.Count(run, "scene: GameScene"));
+		Assert.Equal(2, run.Count("scene: GameScene"));
 		Assert.Equal((1, 7), (Room.Chara().routeInfos.Count, Room.Chara().GetWalkCount()));
 	}
 
@@ -198,20 +195,20 @@ public class GameTests
 		var run = Room.Enter(3);
 		Room.Draw(Room.BoxClear);
 		Room.Play();
-		Assert.True(Room.Shown("ResultDialog/Success"));
+		Assert.True(Shown("ResultDialog/Success"));
 		Assert.Equal(1, UserData.Instance.GetInt("stage_clear3"));
 		Assert.Equal(3, UserData.Instance.GetInt("key_count"));
-		Assert.Equal("3", Room.Text("KeyEnd/KeyEndLabel"));
-		Assert.Equal(3, Room.Count(run, "sound: getkey volume=1 mute=false"));
+		Assert.Equal("3", Label("KeyEnd/KeyEndLabel"));
+		Assert.Equal(3, run.Count("sound: getkey volume=1 mute=false"));
 
 		Assert.True(Host.Tap("ResultRetryButton"));   // the same stage again
 		Host.Wait(4);
-		Assert.Equal(2, Room.Count(run, "scene: GameScene"));
+		Assert.Equal(2, run.Count("scene: GameScene"));
 		Room.Draw(Room.BoxClear);
 		Room.Play();
 		Assert.Equal(3, UserData.Instance.GetInt("key_count"));
-		Assert.Equal("0", Room.Text("KeyStart/KeyStartLabel"));
-		Assert.Equal(3, Room.Count(run, "sound: getkey volume=1 mute=false"));
+		Assert.Equal("0", Label("KeyStart/KeyStartLabel"));
+		Assert.Equal(3, run.Count("sound: getkey volume=1 mute=false"));
 	}
 
 	[Fact]
@@ -229,12 +226,12 @@ public class GameTests
 		Room.Enter(3);
 		Room.Draw((0, 0), (1, 0));
 		Room.Play();
-		Assert.True(Room.Shown("ResultDialog/Failed"));
-		Assert.False(Room.Shown("ResultDialog/Success"));
-		Assert.Equal("6", Room.Text("Failed/DustTileLabel"));
+		Assert.True(Shown("ResultDialog/Failed"));
+		Assert.False(Shown("ResultDialog/Success"));
+		Assert.Equal("6", Label("Failed/DustTileLabel"));
 		Assert.Equal("Trash1", Host.FindActive("RestTrash/Trash0").GetComponent<UISprite>().spriteName);
-		Assert.Equal("1", Room.Text("RestTrash/Trash0/Label"));
-		Assert.False(Room.Shown("RestTrash/NoneLabel"));
+		Assert.Equal("1", Label("RestTrash/Trash0/Label"));
+		Assert.False(Shown("RestTrash/NoneLabel"));
 		Assert.Equal(0, UserData.Instance.GetInt("stage_clear3"));
 		Assert.Equal(0, UserData.Instance.GetInt("key_count"));
 
@@ -242,9 +239,9 @@ public class GameTests
 		Host.Wait(4);
 		Room.Draw(Room.BoxClear.Take(6).ToArray());
 		Room.Play();
-		Assert.Equal("2", Room.Text("Failed/DustTileLabel"));
-		Assert.True(Room.Shown("RestTrash/NoneLabel"));
-		Assert.False(Room.Shown("RestTrash/Trash0"));
+		Assert.Equal("2", Label("Failed/DustTileLabel"));
+		Assert.True(Shown("RestTrash/NoneLabel"));
+		Assert.False(Shown("RestTrash/Trash0"));
 	}
 
 	[Fact]
@@ -255,7 +252,7 @@ public class GameTests
 		Assert.True(Host.Tap("ResultNextButton"));
 		Host.Wait(4);
 		Assert.Equal(4, UserData.Instance.GetInt("current_stage_index"));
-		Assert.Equal("4. Meet Up", Room.Text("Header/StageLabel"));
+		Assert.Equal("4. Meet Up", Label("Header/StageLabel"));
 		Room.Fail();
 		Assert.True(Host.Tap("ExitButton"));
 		Host.Wait(2);
@@ -286,17 +283,17 @@ public class GameTests
 		Room.Draw((0, 0), (0, 1));
 		Assert.True(Host.Tap("OptionButton"));
 		Host.Wait(0.2f);
-		Assert.True(Room.Shown("OptionGameDialog"));
+		Assert.True(Shown("OptionGameDialog"));
 		Assert.Equal(0f, DOTween.timeScale);
-		Assert.False(Room.Enabled("StartButton"));
+		Assert.False(Enabled("StartButton"));
 		Room.Draw((0, 1), (0, 2));   // the board takes no touches while paused
 		Assert.Equal(6, Room.Chara().GetWalkCount());
 
 		Assert.True(Host.Tap("ButtonBack"));
 		Host.Wait(1.5f);
-		Assert.False(Room.Shown("OptionGameDialog"));
+		Assert.False(Shown("OptionGameDialog"));
 		Assert.Equal(1f, DOTween.timeScale);
-		Assert.True(Room.Enabled("StartButton"));
+		Assert.True(Enabled("StartButton"));
 		Room.Draw((0, 1), (0, 2));
 		Assert.Equal(5, Room.Chara().GetWalkCount());
 	}

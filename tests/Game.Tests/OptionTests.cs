@@ -2,6 +2,7 @@ using System.Linq;
 using BrateNor;
 using UnityEngine;
 using Xunit;
+using static Engine;
 using static StageSelectTests;
 
 // Options from stage select (JOBS O1-O9) and the sound rules under them (SoundWrapper, Garvevik.SoundManager).
@@ -10,7 +11,6 @@ public class OptionTests
 {
 	static Garvevik.SoundManager Sound { get { return Garvevik.SoundManager.Instance; } }
 	static AudioSource Source(string clip) { return Sound.GetComponents<AudioSource>().First(s => s.clip != null && s.clip.name == clip); }
-	static int Count(Engine run, string line) { lock (run.Lines) return run.Lines.Count(l => l == line); }
 	static bool Toggled(string button) { return GameObject.Find("StageSelectScene/UIRoot/OptionDialog/" + button).GetComponent<UIToggle>().value; }
 
 	[Fact]
@@ -46,10 +46,10 @@ public class OptionTests
 		Assert.Equal(1, Saved("MuteBGM"));
 		Assert.Equal(0f, Source("bgm01_title").volume);
 		Assert.True(Toggled("ButtonBGM"));
-		int played = Count(run, "sound: se01_2 volume=1 mute=false");
+		int played = run.Count("sound: se01_2 volume=1 mute=false");
 		run.Tap("ButtonSE");
 		Assert.Equal(1, Saved("MuteSE"));
-		Assert.Equal(played, Count(run, "sound: se01_2 volume=1 mute=false"));   // the SE tap's own sound is off
+		Assert.Equal(played, run.Count("sound: se01_2 volume=1 mute=false"));   // the SE tap's own sound is off
 		Assert.True(Toggled("ButtonSE"));
 
 		run = run.Restart("StageSelectScene", false);
@@ -137,7 +137,7 @@ public class OptionTests
 		var run = Enter();
 		SoundWrapper.Instance.PlayBGM("bgm02_main");
 		SoundWrapper.Instance.PlayBGM("bgm02_main");   // already playing: not restarted
-		Assert.Equal(1, Count(run, "sound: bgm02_main volume=0.3 mute=false"));
+		Assert.Equal(1, run.Count("sound: bgm02_main volume=0.3 mute=false"));
 		Assert.False(Source("bgm01_title").isPlaying);
 		Assert.True(Source("bgm02_main").isPlaying);
 
@@ -160,10 +160,10 @@ public class OptionTests
 		SoundWrapper.Instance.PlaySE("se05_1", 1f, 3);
 		Host.Frame();
 		SoundWrapper.Instance.PlaySE("se05_1", 1f, 3);
-		Assert.Equal(1, Count(run, "sound: se05_1 volume=1 mute=false"));
+		Assert.Equal(1, run.Count("sound: se05_1 volume=1 mute=false"));
 		Host.Wait(0.1f);
 		SoundWrapper.Instance.PlaySE("se05_1", 1f, 3);
 		SoundWrapper.Instance.PlaySE("se05_1");   // no interval: always plays
-		Assert.Equal(3, Count(run, "sound: se05_1 volume=1 mute=false"));
+		Assert.Equal(3, run.Count("sound: se05_1 volume=1 mute=false"));
 	}
 }

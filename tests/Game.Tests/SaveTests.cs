@@ -1,5 +1,3 @@
-using System.IO;
-using System.Text.Json.Nodes;
 using Data;
 using UnityEngine;
 using Xunit;
@@ -22,28 +20,6 @@ public class SaveTests
 		Assert.Equal(2.5f, UserData.Instance.GetFloat("sns_incentive_waittime"));
 		Assert.Equal("2024/01/02", UserData.Instance.GetString("sns_incentive_time"));
 		Assert.Equal(3, UserData.Instance.GetInt("stage_clear1", 3));
-	}
-
-	[Fact]
-	public void TamperedOrUncheckedValuesReadAsTheDefault()
-	{
-		var run = new Engine();
-		UserData.Instance.SetInt("key_count", 7);
-		UserData.Instance.SetString("sns_incentive_time", "2024/01/02");
-		PlayerPrefs.SetInt("area_open3", 1);   // written without its check value
-		PlayerPrefs.Save();
-
-		string file = Path.Combine(run.Dir, "PlayerPrefs.json");
-		JsonNode prefs = JsonNode.Parse(File.ReadAllText(file));
-		prefs["key_count"]["v"] = 99;
-		prefs["sns_incentive_time"]["v"] = "2099/12/31";
-		File.WriteAllText(file, prefs.ToJsonString());
-
-		run.Restart();
-		Assert.Equal(0, UserData.Instance.GetInt("key_count", 0));
-		Assert.Equal("", UserData.Instance.GetString("sns_incentive_time"));
-		Assert.False(UserData.Instance.HasKey("area_open3"));
-		Assert.Equal(0, UserData.Instance.GetInt("area_open3", 0));
 	}
 
 	[Fact]

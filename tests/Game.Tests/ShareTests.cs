@@ -3,6 +3,7 @@ using System.Linq;
 using Data;
 using UnityEngine;
 using Xunit;
+using static Engine;
 
 // Issue 12: sharing a result (and the share offer of stage select) and its once-a-day key bonus.
 [Collection("Engine")]
@@ -43,16 +44,16 @@ public class ShareTests
 		Assert.Contains("ステージ3「Trash Box」クリア!", Tweeted(run));
 		Assert.Equal(13, UserData.Instance.GetInt("key_count"));
 		Assert.Equal(Today, UserData.Instance.GetString("sns_incentive_time"));
-		Assert.True(Room.Shown("UICamera/SNSResultDialog"));
-		Assert.Equal(10, Room.Count(run, "sound: getkey volume=1 mute=false"));
-		Assert.Equal("13", Room.Text("KeyEnd/KeyEndLabel"));
+		Assert.True(Shown("UICamera/SNSResultDialog"));
+		Assert.Equal(10, run.Count("sound: getkey volume=1 mute=false"));
+		Assert.Equal("13", Label("KeyEnd/KeyEndLabel"));
 
 		Assert.True(Host.Tap("ButtonSNSResultBack"));
 		Host.Wait(0.5f);
 		Assert.True(Host.Tap("ResultTweetButton"));   // the same day again
 		Host.Wait(1);
 		Assert.Equal(2, run.Lines.Count(l => l.StartsWith("url: ")));
-		Assert.Equal("投稿が完了しました\n(シェアボーナスは1日1回)", Room.Text("OkDialog/Message"));
+		Assert.Equal("投稿が完了しました\n(シェアボーナスは1日1回)", Label("OkDialog/Message"));
 		Assert.Equal(13, UserData.Instance.GetInt("key_count"));
 	}
 
@@ -79,15 +80,15 @@ public class ShareTests
 		Room.Fail();
 		Assert.True(Host.Tap("ResultFacebookButton"));
 		Host.Wait(0.5f);
-		Assert.True(Room.Shown("MessageEditDialog"));
+		Assert.True(Shown("MessageEditDialog"));
 		Assert.True(Host.Type("MessageEditDialog/Comment", "so clean"));
 		Assert.True(Host.Tap("ButtonMessageEditExec"));
 		Host.Wait(1);
 		Assert.Equal("so clean", UserData.Instance.GetString("android_facebook_comment"));
 		Assert.Equal(0, UserData.Instance.GetInt("key_count"));
 		Assert.Equal("", UserData.Instance.GetString("sns_incentive_time"));
-		Assert.False(Room.Shown("MessageEditDialog"));
-		Assert.True(Room.Enabled("ResultFacebookButton"));   // not marked as posted: may be tried again
+		Assert.False(Shown("MessageEditDialog"));
+		Assert.True(Enabled("ResultFacebookButton"));   // not marked as posted: may be tried again
 		Assert.True(Host.Tap("ResultTweetButton"));          // and the dialog takes taps again
 		Host.Wait(0.2f);
 		Assert.True(run.PrintedStart("url: "));
@@ -98,21 +99,21 @@ public class ShareTests
 		Assert.True(Host.Tap("ButtonMessageEditExec"));
 		Host.Wait(1);
 		Assert.Equal(0, UserData.Instance.GetInt("key_count"));
-		Assert.False(Room.Shown("SNSResultDialog"));
-		Assert.True(Room.Enabled("SNSFacebookButton"));
+		Assert.False(Shown("SNSResultDialog"));
+		Assert.True(Enabled("SNSFacebookButton"));
 	}
 
 	[Fact]
 	public void ShortOfKeysStageSelectOffersAShare()
 	{
 		var run = StageSelect(0);
-		Assert.Equal("キーが5個 足りない!", Room.Text("SNSDialog/Title"));
-		Assert.Equal("ステージクリアでキーをゲット!\nシェアしたらキーx10プレゼント!", Room.Text("SNSDialog/Comment"));
+		Assert.Equal("キーが5個 足りない!", Label("SNSDialog/Title"));
+		Assert.Equal("ステージクリアでキーをゲット!\nシェアしたらキーx10プレゼント!", Label("SNSDialog/Comment"));
 		Assert.True(Host.Tap("SNSTweetButton"));
 		Host.Wait(3);
 		Assert.Contains("エリア1まで解放!", Tweeted(run));
 		Assert.Equal(10, UserData.Instance.GetInt("key_count"));
 		Assert.Equal(Today, UserData.Instance.GetString("sns_incentive_time"));
-		Assert.Equal("10", Room.Text("TotalKey/Count"));
+		Assert.Equal("10", Label("TotalKey/Count"));
 	}
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using Data;
 using UnityEngine;
 using Xunit;
+using static Engine;
 
 // Stage select (JOBS S1-S9), played through StageSelectScene on saved progress.
 [Collection("Engine")]
@@ -22,8 +23,6 @@ public class StageSelectTests
 		return run;
 	}
 	internal static string Sprite(string path) { return GameObject.Find(Root + path).GetComponent<UISprite>().spriteName; }
-	internal static string Label(string path) { return GameObject.Find(Root + path).GetComponent<UILabel>().text; }
-	internal static bool Shown(string path) { return GameObject.Find(Root + path) != null; }
 	internal static int Saved(string key) { return UserData.Instance.GetInt(key, 0); }
 	static float Page() { return GameObject.Find(Root + "ScrollView").transform.localPosition.x / -640f; }
 	static string Start() { return GameObject.Find(Root + "Footer/StartButton").GetComponent<SolsaVex.ToggleButton>().state.ToString(); }

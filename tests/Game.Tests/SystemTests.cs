@@ -39,7 +39,7 @@ public class SystemTests
 		Host.Back();
 		Host.Frame();
 		Assert.Equal(2, calls.Count);
-		Assert.False(run.Lines.Exists(l => l.StartsWith("error:")), string.Join("\n", run.Lines));
+		Assert.Empty(run.Errors());
 	}
 
 	[Fact]

@@ -3,14 +3,12 @@ using Data;
 using Garvevik;
 using UnityEngine;
 using Xunit;
+using static Engine;
 
 // The developers' scenes: the stage picker, TestScene, OptionScene and the framework's IMGUI SampleScene.
 [Collection("Engine")]
 public class TestScenesTests
 {
-	static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
-	static bool Enabled(string name) { return GameObject.Find(name).GetComponent<UIButton>().isEnabled; }
-
 	[Fact]
 	public void StagePickerStepsAndStartsTheChosenStage()
 	{

@@ -6,6 +6,7 @@ using Data;
 using Garvevik;
 using UnityEngine;
 using Xunit;
+using static Engine;
 using static StageSelectTests;
 
 // Data transfer from the options (JOBS O10, O11) against the game server stand-in.
@@ -26,8 +27,6 @@ public class TransferTests : IDisposable
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
 	}
 
-	static bool Enabled(string button) { return GameObject.Find(button).GetComponent<UIButton>().isEnabled; }
-
 	// A transfer record saved on the server by another phone: 4 keys, buildings 0-1 open, stages 1, 2 and 9 cleared.
 	TransferRecord Record()
 	{
@@ -40,9 +39,9 @@ public class TransferTests : IDisposable
 		return server.Records().Last();
 	}
 
-	static Engine OpenLoadInput()
+	static Engine OpenLoadInput(params string[] saved)
 	{
-		var run = Enter();
+		var run = Enter(saved);
 		run.Tap("OptionButton");
 		run.Tap("ButtonLoad");
 		run.Tap("ButtonHikitsugiLoadOK");
@@ -73,7 +72,7 @@ public class TransferTests : IDisposable
 	public void LoadRestoresTheRecordAndRestartsTheGame()
 	{
 		TransferRecord record = Record();
-		var run = OpenLoadInput();
+		var run = OpenLoadInput("stage_clear20=1", "current_stage_index=9");
 		Assert.False(Enabled("ButtonHikitsugiLoadInputOK"));
 		Host.Type("RelationCodeInput", record.Code);
 		Host.Type("PasswordInput", record.Password);
@@ -82,9 +81,12 @@ public class TransferTests : IDisposable
 		Assert.True(Shown("HikitsugiLoadResultDialog"));
 		Assert.Equal("123456789", (string)SaveDataManager.user_id);
 		Assert.Equal(4, Saved("key_count"));
+		Assert.Equal(1, Saved("area_open0"));   // the area list starts at area 0, the stage list at stage 1
 		Assert.Equal(1, Saved("area_open1"));
 		Assert.Equal(1, Saved("stage_clear9"));
 		Assert.Equal(0, Saved("stage_clear10"));
+		Assert.Equal(0, Saved("stage_clear20"));   // clears the record doesn't list are wiped
+		Assert.Equal(1, Saved("current_stage_index"));
 		Assert.Equal("20240102", UserData.Instance.GetString("sns_incentive_time"));
 		run.Tap("ButtonHikitsugiLoadResultOK");
 		Assert.True(run.Printed("scene: BootScene"));

@@ -20,7 +20,6 @@ namespace UnityEngine
 		string _error;
 		byte[] _bytes = new byte[0];
 
-		public WWW(string url) : this(url, null, null) { }
 
 		public WWW(string url, WWWForm form) : this(url, form.data, ToDictionary(form.headers)) { }
 
@@ -87,7 +86,6 @@ namespace UnityEngine
 
 		public bool isDone { get { return done; } }
 		public string error { get { return _error; } }
-		public byte[] bytes { get { return _bytes; } }
 		public string text { get { return done ? Encoding.UTF8.GetString(_bytes) : ""; } }
 
 		public void Dispose() { }
