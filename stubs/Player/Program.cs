@@ -83,6 +83,10 @@ static class Program
 					if (w.Length < 2 || (w[1] != "in" && w[1] != "out")) break;
 					Phone.SetHeadset(w[1] == "in");
 					return;
+				case "battery":
+					if (w.Length < 3 || (w[2] != "charging" && w[2] != "notcharging")) break;
+					Phone.SetBattery(int.Parse(w[1]), w[2] == "charging");
+					return;
 				case "dialog":
 					if (w.Length < 2 || (w[1] != "ok" && w[1] != "cancel")) break;
 					Phone.AnswerDialog(w[1] == "ok");

@@ -149,9 +149,20 @@ namespace UnityEngine
 	{
 		bool playing;
 		int playFrame;
+		float m_volume = 1f;
+		bool m_mute;
 		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
-		public bool mute { get; set; }
+		// A playing sound is reported again when it is muted or unmuted, or its volume goes to or from 0.
+		public float volume
+		{
+			get { return m_volume; }
+			set { bool silenced = (m_volume == 0) != (value == 0); m_volume = value; if (silenced && isPlaying) Report(); }
+		}
+		public bool mute
+		{
+			get { return m_mute; }
+			set { bool changed = m_mute != value; m_mute = value; if (changed && isPlaying) Report(); }
+		}
 		public bool loop { get; set; }
 		// Clips have no length: a looping sound plays until stopped, another ends after the frame it started in.
 		public bool isPlaying { get { return playing && (loop || Time.frameCount <= playFrame); } }
@@ -160,8 +171,9 @@ namespace UnityEngine
 			if (clip == null) return;
 			playing = true;
 			playFrame = Time.frameCount;
-			Host.Report("sound: " + clip.name + " volume=" + volume.ToString("0.##", CultureInfo.InvariantCulture) + " mute=" + (mute ? "true" : "false"));
+			Report();
 		}
+		void Report() { Host.Report("sound: " + clip.name + " volume=" + volume.ToString("0.##", CultureInfo.InvariantCulture) + " mute=" + (mute ? "true" : "false")); }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
 	}

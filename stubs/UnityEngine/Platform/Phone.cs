@@ -8,8 +8,6 @@ namespace UnityEngine
 	public static class Phone
 	{
 		const string Bridge = "jp.co.dortedor.chogeplugin.Bridge";
-		const string BatteryLevel = "80";
-		const string BatteryState = "NotCharging";
 
 		static readonly HashSet<string> classes = new HashSet<string> {
 			Bridge, "com.unity3d.player.UnityPlayer", "android.net.Uri", "android.content.Intent", "java.io.File" };
@@ -18,6 +16,8 @@ namespace UnityEngine
 		static int ringer = 2;
 		static int headset = 1;
 		static string muteObject, ringerMethod, headsetMethod;
+		static string batteryLevel = "80", batteryState = "NotCharging";
+		static string batteryObject, levelMethod, stateMethod;
 
 		class Dialog { public string obj, method; }
 		static readonly List<Dialog> dialogs = new List<Dialog>();
@@ -27,6 +27,9 @@ namespace UnityEngine
 			ringer = 2;
 			headset = 1;
 			muteObject = ringerMethod = headsetMethod = null;
+			batteryLevel = "80";
+			batteryState = "NotCharging";
+			batteryObject = levelMethod = stateMethod = null;
 			dialogs.Clear();
 			Social.ResetActive();
 		}
@@ -48,6 +51,20 @@ namespace UnityEngine
 			headset = plugged ? 0 : 1;
 			if (muteObject != null)
 				Host.SendMessage(muteObject, headsetMethod, headset.ToString());
+		}
+
+		// Sends the registered battery listener what changed, as Android's battery broadcast does.
+		public static void SetBattery(int level, bool charging)
+		{
+			string oldLevel = batteryLevel, oldState = batteryState;
+			batteryLevel = level.ToString();
+			batteryState = charging ? "Charging" : "NotCharging";
+			if (batteryObject == null)
+				return;
+			if (batteryLevel != oldLevel)
+				Host.SendMessage(batteryObject, levelMethod, batteryLevel);
+			if (batteryState != oldState)
+				Host.SendMessage(batteryObject, stateMethod, batteryState);
 		}
 
 		// Answers the native dialog on top; false when none is open.
@@ -108,15 +125,17 @@ namespace UnityEngine
 				return null;
 			}
 			case Bridge + ".initBatteryListener":
-				// args: object name, level method, state method. As Android's sticky battery broadcast
-				// does, the receiver hears the current state at once (the phone's battery never changes).
-				Host.SendMessage((string)args[0], (string)args[1], BatteryLevel);
-				Host.SendMessage((string)args[0], (string)args[2], BatteryState);
+				batteryObject = (string)args[0];
+				levelMethod = (string)args[1];
+				stateMethod = (string)args[2];
+				// As Android's sticky battery broadcast does, the receiver hears the current state at once.
+				Host.SendMessage(batteryObject, levelMethod, batteryLevel);
+				Host.SendMessage(batteryObject, stateMethod, batteryState);
 				return null;
 			case Bridge + ".getBatteryLevel":
-				return BatteryLevel;
+				return batteryLevel;
 			case Bridge + ".getBatteryState":
-				return BatteryState;
+				return batteryState;
 			case Bridge + ".tweetScreenshot":
 				// No Twitter app on this phone: the browser opens the web intent, then the callback runs.
 				Application.OpenURL("http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(args[0] + " " + args[1]));
