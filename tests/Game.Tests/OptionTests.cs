@@ -96,6 +96,25 @@ public class OptionTests
 	}
 
 	[Fact]
+	public void OnlyTheTopDialogsButtonsRespond()
+	{
+		var run = Enter();
+		run.Tap("OptionButton");
+		Assert.False(Room.Enabled("Footer/StartButton"));
+		Assert.False(Room.Enabled("Building0/Floor0/Door1"));
+		run.Tap("ButtonContact");
+		Assert.False(Room.Enabled("OptionDialog/ButtonBack"));
+		run.Tap("ButtonUse");   // under the contact dialog
+		Assert.False(run.PrintedStart("url: "));
+		run.Tap("CancelButton");
+		run.Tap("ButtonUse");
+		Assert.True(run.PrintedStart("url: "));
+		run.Tap("ButtonBack");
+		Assert.True(Room.Enabled("Footer/StartButton"));
+		Assert.True(Room.Enabled("Building0/Floor0/Door1"));
+	}
+
+	[Fact]
 	public void StaffCreditsCloseOnAnyTap()
 	{
 		var run = Enter();
