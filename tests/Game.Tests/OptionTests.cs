@@ -100,18 +100,18 @@ public class OptionTests
 	{
 		var run = Enter();
 		run.Tap("OptionButton");
-		Assert.False(Room.Enabled("Footer/StartButton"));
-		Assert.False(Room.Enabled("Building0/Floor0/Door1"));
+		Assert.False(Enabled("Footer/StartButton"));
+		Assert.False(Enabled("Building0/Floor0/Door1"));
 		run.Tap("ButtonContact");
-		Assert.False(Room.Enabled("OptionDialog/ButtonBack"));
+		Assert.False(Enabled("OptionDialog/ButtonBack"));
 		run.Tap("ButtonUse");   // under the contact dialog
 		Assert.False(run.PrintedStart("url: "));
 		run.Tap("CancelButton");
 		run.Tap("ButtonUse");
 		Assert.True(run.PrintedStart("url: "));
 		run.Tap("ButtonBack");
-		Assert.True(Room.Enabled("Footer/StartButton"));
-		Assert.True(Room.Enabled("Building0/Floor0/Door1"));
+		Assert.True(Enabled("Footer/StartButton"));
+		Assert.True(Enabled("Building0/Floor0/Door1"));
 	}
 
 	[Fact]
