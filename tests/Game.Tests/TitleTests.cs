@@ -64,6 +64,19 @@ public class TitleTests
 	}
 
 	[Fact]
+	public void DemoCharactersThrowTheirTrashIntoTheirBoxesSilently()
+	{
+		var run = Title();
+		Assert.Equal(new[] { "Green", "Red" }, ObjectManager.Instance.TrashBoxes.Select(b => b.Color));
+		Host.Wait(22f);   // Green throws at the end of its first round, Red early in its second
+		int[] thrown = TileManager.Instance.trashedCounts;
+		Assert.True(thrown[1] > 0 && thrown[3] > 0, "Red " + thrown[1] + ", Green " + thrown[3]);
+		Assert.All(ObjectManager.Instance.charas.Where(c => c.routeColor != "Blue"), c => Assert.Equal(0, c.trashCount));
+		Assert.False(run.PrintedStart("sound: se15_1") || run.PrintedStart("sound: se16_1") || run.PrintedStart("sound: se09_1") || run.PrintedStart("sound: se10_1"));
+		Assert.Empty(run.Errors());
+	}
+
+	[Fact]
 	public void StartPlaysItsSoundAndLoadsStageSelect()
 	{
 		var run = Title().Tap("StartButton", 1.5f);
