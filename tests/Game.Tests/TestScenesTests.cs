@@ -63,6 +63,17 @@ public class TestScenesTests
 	}
 
 	[Fact]
+	public void SampleSceneSharesToGooglePlusThroughTheAppsPlugIn()
+	{
+		var run = new Engine("SampleScene", development: false);
+		Host.Wait(0.5f);
+		run.Tap("6 SNSShare", 0.1f).Tap("Google", 0.1f).Tap("GoogleSS", 1f);
+		Assert.True(run.Printed("intent: android.intent.action.SEND type=text/plain TEXT=google http://www.google.co.jp/"));
+		Assert.Contains(run.Lines, l => l.StartsWith("intent: android.intent.action.SEND type=image/png TEXT=google http://www.google.co.jp/ STREAM=file://" + run.Dir + "/screenshot_"));
+		Assert.Empty(run.Errors());
+	}
+
+	[Fact]
 	public void SampleSceneSignsUpAndChecksTheServerStatus()
 	{
 		string before = Environment.GetEnvironmentVariable("GAME_SERVER_URL");

@@ -12,7 +12,7 @@ namespace UnityEngine
 		const string BatteryState = "NotCharging";
 
 		static readonly HashSet<string> classes = new HashSet<string> {
-			Bridge, "com.unity3d.player.UnityPlayer", "android.net.Uri", "android.content.Intent", "java.io.File" };
+			Bridge, "jp.dortedor.GooglePlusExtension", "com.unity3d.player.UnityPlayer", "android.net.Uri", "android.content.Intent", "java.io.File" };
 
 		// AudioManager.RINGER_MODE_*: 0 silent, 1 vibrate, 2 normal. Headset: 0 in, 1 out.
 		static int ringer = 2;
@@ -152,6 +152,11 @@ namespace UnityEngine
 			}
 			case "android.app.Activity.startActivity":
 				Host.Report("intent: " + Describe((AndroidJavaObject)args[0]));
+				return null;
+			case "jp.dortedor.GooglePlusExtension.GooglePlusShare":
+				// The app's own plug-in (activity, text, url[, image]) sends the share as a SEND intent.
+				Host.Report("intent: android.intent.action.SEND type=" + (args.Length > 3 ? "image/png" : "text/plain")
+					+ " TEXT=" + args[1] + " " + args[2] + (args.Length > 3 ? " STREAM=file://" + args[3] : ""));
 				return null;
 			}
 			throw new Exception("java.lang.NoSuchMethodError: " + o.javaClass + "." + method);
