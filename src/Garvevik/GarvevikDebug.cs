@@ -22,7 +22,9 @@ namespace Garvevik
 		void OnGUI()
 		{
 			if(logOnScreen && lines.Count > 0){
+				GUI.color = new Color(1f, 1f, 1f, fontAlpha);
 				GUI.Label(new Rect(0, 0, Screen.width, Screen.height), string.Join("\n", lines));
+				GUI.color = Color.white;
 			}
 		}
 
