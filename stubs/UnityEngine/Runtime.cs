@@ -9,20 +9,18 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int captureFramerate { get; set; }
 		public static int frameCount { get; internal set; }
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = 0;
+			deltaTime = time = 0;
 			fixedDeltaTime = 0.02f; captureFramerate = 0; frameCount = 0;
 		}
 		internal static void Advance()
 		{
-			unscaledDeltaTime = captureFramerate > 0 ? 1f / captureFramerate : 1f / 30f;
-			deltaTime = unscaledDeltaTime;
+			deltaTime = captureFramerate > 0 ? 1f / captureFramerate : 1f / 30f;
 			time += deltaTime;
 			frameCount++;
 		}
