@@ -13,7 +13,7 @@ public class UIWidget : MonoBehaviour, IScreenText
 		set { Color c = color; c.a = value; color = c; }
 	}
 
-	protected string AlphaNote { get { return color.a == 1f ? "" : " (alpha " + color.a + ")"; } }
+	protected string AlphaNote { get { return color.AlphaNote; } }
 
 	public virtual string ScreenText { get { return "widget" + AlphaNote; } }
 }

@@ -111,6 +111,8 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Color && this == (Color)o; }
 		public override int GetHashCode() { return r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode(); }
 		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
+		// How `screen` shows a see-through widget or label.
+		internal string AlphaNote { get { return a == 1f ? "" : " (alpha " + a + ")"; } }
 	}
 
 	public struct Mathf

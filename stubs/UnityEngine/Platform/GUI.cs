@@ -27,7 +27,7 @@ namespace UnityEngine
 		// Texts of the labels drawn in the last OnGUI pass.
 		public static List<string> Labels = new List<string>();
 
-		public static void Label(Rect position, string text) { Labels.Add(color.a == 1f ? text : text + " (alpha " + color.a + ")"); }
+		public static void Label(Rect position, string text) { Labels.Add(text + color.AlphaNote); }
 
 		// True if a button with that label was drawn in the last pass; that button returns true once in the next pass.
 		public static bool Tap(string label)
