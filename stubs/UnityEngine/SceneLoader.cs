@@ -457,13 +457,8 @@ namespace UnityEngine
 			else
 			{
 				byte[] bytes = File.ReadAllBytes(file);
-				bool png = bytes.Length >= 24 && bytes[0] == 0x89 && bytes[1] == (byte)'P';
-				int w = png ? (bytes[16] << 24 | bytes[17] << 16 | bytes[18] << 8 | bytes[19]) : 0;
-				int h = png ? (bytes[20] << 24 | bytes[21] << 16 | bytes[22] << 8 | bytes[23]) : 0;
-				Type t2d = typeof(Texture).Assembly.GetType("UnityEngine.Texture2D");
-				Texture tex = t2d != null ? (Texture)Activator.CreateInstance(t2d, w, h) : new Texture();
-				tex.width = w; tex.height = h;
-				if (!png && bytes.Length > 0)
+				Texture2D tex = new Texture2D(0, 0);
+				if (!tex.LoadImage(bytes) && bytes.Length > 0)
 				{
 					List<string> names = new List<string>();
 					foreach (string l in Encoding.UTF8.GetString(bytes).Split('\n')) if (l.Trim() != "") names.Add(l.Trim());
