@@ -73,6 +73,7 @@ public class UIInput : MonoBehaviour, IScreenText
 	public static UIInput current;
 
 	public string defaultText = "";
+	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public UILabel label;
 	string mValue = "";
 
@@ -89,6 +90,15 @@ public class UIInput : MonoBehaviour, IScreenText
 	}
 
 	public string text { get { return mValue; } }
+
+	// The keyboard's Done key: runs onSubmit with current set.
+	public void Submit()
+	{
+		UIInput prev = current;
+		current = this;
+		try { EventDelegate.Execute(onSubmit); }
+		finally { current = prev; }
+	}
 
 	public string ScreenText { get { return "input: " + (mValue.Length > 0 ? mValue : "(" + defaultText + ")"); } }
 }

@@ -74,6 +74,10 @@ static class Program
 					string text = sp < 0 ? "" : rest.Substring(sp + 1);
 					if (!Host.Type(name, text)) Console.WriteLine("error: no input " + name);
 					return;
+				case "done":
+					if (w.Length < 2) break;
+					if (!Host.Done(w[1])) Console.WriteLine("error: no input " + w[1]);
+					return;
 				case "back": Host.Back(); return;
 				case "ringer":
 					if (w.Length < 2) break;

@@ -133,6 +133,13 @@ namespace UnityEngine
 			if (input != null) input.value = text;
 			return input != null;
 		}
+		public static bool Done(string nameOrPath)
+		{
+			GameObject go = FindActive(nameOrPath);
+			UIInput input = go == null ? null : go.GetComponent<UIInput>();
+			if (input != null) input.Submit();
+			return input != null;
+		}
 
 		// UnitySendMessage: the active object of that name; the method with the string argument, or with none.
 		public static void SendMessage(string objectName, string method, string arg)

@@ -19,13 +19,13 @@ public class ShareTests
 		return Uri.UnescapeDataString(url.Replace('+', ' '));
 	}
 
-	static Engine StageSelect(int keys)
+	static Engine StageSelect(int keys, bool development = false)
 	{
-		var run = new Engine("None", development: false);
+		var run = new Engine("None", development: development);
 		UserData.Instance.SetInt("current_stage_index", 9);   // building 2, still locked (5 keys)
 		UserData.Instance.SetInt("key_count", keys);
 		PlayerPrefs.Save();
-		run = run.Restart("StageSelectScene", development: false);
+		run = run.Restart("StageSelectScene", development);
 		Host.Wait(4);
 		Assert.True(Host.Tap("LockKey"));
 		Host.Wait(0.5f);
@@ -101,6 +101,20 @@ public class ShareTests
 		Assert.Equal(0, UserData.Instance.GetInt("key_count"));
 		Assert.False(Shown("SNSResultDialog"));
 		Assert.True(Enabled("SNSFacebookButton"));
+	}
+
+	[Fact]
+	public void TheKeyboardsDoneKeySendsTheCommentAsExecDoes()
+	{
+		var run = StageSelect(0, development: true);
+		Assert.True(Host.Tap("SNSFacebookButton"));
+		Host.Wait(0.5f);
+		Assert.True(Host.Type("MessageEditDialog/Comment", "my words"));
+		Assert.True(Host.Done("MessageEditDialog/Comment"));
+		Host.Wait(1);
+		Assert.Equal("my words", UserData.Instance.GetString("android_facebook_comment"));
+		Assert.False(Shown("MessageEditDialog"));
+		Assert.True(run.Printed("log: Facebook Result:False"));
 	}
 
 	[Fact]
