@@ -126,17 +126,20 @@ namespace UnityEngine
 		public static void Move(float x, float y) { Input.Enqueue(TouchPhase.Moved, new Vector2(x, y)); }
 		public static void Release() { Input.Enqueue(TouchPhase.Ended, Vector2.zero); }
 		public static void Back() { Input.PressBack(); }
-		public static bool Type(string nameOrPath, string text)
+		static UIInput InputOf(string nameOrPath)
 		{
 			GameObject go = FindActive(nameOrPath);
-			UIInput input = go == null ? null : go.GetComponent<UIInput>();
+			return go == null ? null : go.GetComponent<UIInput>();
+		}
+		public static bool Type(string nameOrPath, string text)
+		{
+			UIInput input = InputOf(nameOrPath);
 			if (input != null) input.value = text;
 			return input != null;
 		}
 		public static bool Done(string nameOrPath)
 		{
-			GameObject go = FindActive(nameOrPath);
-			UIInput input = go == null ? null : go.GetComponent<UIInput>();
+			UIInput input = InputOf(nameOrPath);
 			if (input != null) input.Submit();
 			return input != null;
 		}
