@@ -183,7 +183,7 @@ public class CameraBehaviour : SolsaVex.SingletonBehaviour<CameraBehaviour> {
 	public void PushTargetObject(SpriteBehaviour sprite, float scale = -1.0f) {
 		targetObject = sprite;
 		if (sprite != null) {
-			SetTargetPosition(sprite.GetPosition(), scale);
+			PushTargetPosition(sprite.GetPosition(), scale);
 		}
 	}
 

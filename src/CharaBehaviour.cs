@@ -291,12 +291,13 @@ public class CharaBehaviour : GameBehaviour {
 			}
 
 			if (walkCounter != null) {
-				// Indexed by ColorIndex, so only Red, Blue and Green have a colour; Yellow (3) or
-				// an unknown name (-1) would fall outside the array.
+				// Indexed by ColorIndex: Red, Blue, Green and Yellow; an unknown name (-1) would fall
+				// outside the array.
 				Color[] colors = new Color[]{
 					new Color(171f/255f, 57f/255f, 87f/255f, 1f),
 					new Color(58f/255f, 148f/255f, 200f/255f, 1f),
 					new Color(88f/255f, 161f/255f, 23f/255f, 1f),
+					Color.yellow,
 				};
 				walkCounter.SetColor(colors[ColorIndex()]);
 			}

@@ -90,9 +90,9 @@ public class GameSceneTouchCharaFSM : FSMState<GameScene> {
 					ri1.from = Dir.GetRevDir(dirIndex);
 					t1.UpdateRoute();
 
-					// Only the start entry is appended here; the new front entry is not added to
-					// routeInfos.
+					// The start entry and the new front entry are appended in route order.
 					chara.routeInfos.Add(ri0);
+					chara.routeInfos.Add(ri1);
 				}
 
 				entity.FSM.ChangeState("GameSceneTouchLineFront");

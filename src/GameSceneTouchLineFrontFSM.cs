@@ -256,8 +256,8 @@ public class GameSceneTouchLineFrontFSM : FSMState <Game.Scene.GameScene>
 
             int[] dirs = new int[2];
 
-            // resultTiles always holds just from at this point, so beforeTile is from itself.
-            Tile beforeTile = (0 < resultTiles.Count) ? resultTiles[resultTiles.Count-1] : null;
+            // The route tile before from gives the previous heading; a route of one tile has none.
+            Tile beforeTile = (1 < chara.routeInfos.Count) ? chara.routeInfos[chara.routeInfos.Count-2].tile : null;
             _setBestDirs(ref dirs, dir_x, dir_y, sa_x, sa_y, beforeTile, from);
 
             _serchRoute(ref resultTiles, from, to, dirs, length, chara);

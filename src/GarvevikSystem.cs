@@ -29,7 +29,9 @@ public class GarvevikSystem : SingletonMonoBehaviour<GarvevikSystem>  {
 	/// A newly loaded scene may bring its own AudioListener, so the enabled state is checked again.
 	/// </summary>
 	void OnLevelWasLoaded(int level){
-		CheckAudioListener();
+		if(audioListener != null){
+			CheckAudioListener();
+		}
 	}
 
 	static void Search () {

@@ -56,6 +56,7 @@ public class KeyMoveGenerater : SolsaVex.SingletonBehaviour<KeyMoveGenerater> {
 				.Append( key.transform.DOScale( new Vector3( 0.5f, 0.5f, 0.5f ), move_time * 0.1f ) )
 				.OnComplete( delegate() {
 					key.SetActive( false );
+					Object.Destroy( key );
 			});
 
 			Sequence movekey_sequence = DOTween.Sequence();

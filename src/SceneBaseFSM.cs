@@ -61,6 +61,7 @@ public class SceneBaseFSM : SystemBehaviour
     void OnEnable() {
         Change();    
         
+        scene = GetComponent<Game.Scene.BaseScene>();
         OnStart();
     }
 

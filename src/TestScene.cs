@@ -123,8 +123,8 @@ public class TestScene : MonoBehaviour {
 		if (dialog.activeSelf) {
 			dialog.SetActive (false);
 		} else {
-			// When the dialog is hidden this only flips the flag and does not show it.
 			success = !success;
+			dialog.SetActive (true);
 		}
 	}
 

@@ -30,8 +30,8 @@ public class TrashDustFSM : BaseFSM {
                 Vector3 iPos    = new Vector3(me.sweeper.GetDrawPosition().x,me.sweeper.GetDrawPosition().y + DUST_START_OFFSET_Y,(me.spriteDepth*0.5f));
                 Vector3 oPos    = new Vector3(me.trashBox.GetDrawPosition().x,me.trashBox.GetDrawPosition().y + DUST_START_OFFSET_Y,(me.spriteDepth*0.5f));
                 // The peak sits halfway between the two heights plus DUST_THROW_HEIGHT; from 0 and
-                // 2 the peak is 1.5.
-                float   JumpMiddleY = ( iPos.y + oPos.y + DUST_THROW_HEIGHT ) * 0.5f;
+                // 2 the peak is 2.
+                float   JumpMiddleY = ( iPos.y + oPos.y ) * 0.5f + DUST_THROW_HEIGHT;
 
                 // 移動させるオブジェクトを表示にする
                 me.SetActive(true);

@@ -231,7 +231,7 @@ public class TutorialDialog : SystemBehaviour
 				for (int k = 0; k < 4; ++k) {
 					int x = i + (int)Dir.GetDir2Vector(k).x;
 					int y = j + (int)Dir.GetDir2Vector(k).y;
-					if (x < 0 || 5 <= x || y < 0 || 5 <= y) {
+					if (x < 0 || TILE_SIZE <= x || y < 0 || TILE_SIZE <= y) {
 						continue;
 					}
 

@@ -190,7 +190,7 @@ namespace Data
 			//prefabを取得
 			var childPrefab = (GameObject)Resources.Load("Prefabs/Scripts/GameData");
 			//生成
-			GameObject.Instantiate(childPrefab, Vector3.zero, Quaternion.identity);
+			GameObject.Instantiate(childPrefab, Vector3.zero, Quaternion.identity).name = childPrefab.name;
 
 		}
 

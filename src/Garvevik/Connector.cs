@@ -284,7 +284,13 @@ namespace Garvevik
                             }
                         }
                     }
-                    www.Dispose();
+                    else
+                    {
+                        if (onError != null)
+                        {
+                            onError(err);
+                        }
+                    }
                 }
             }
             else
@@ -305,6 +311,7 @@ namespace Garvevik
                     onError(err);
                 }
             }
+            www.Dispose();
         }
 
         private bool success(string resultString)

@@ -81,9 +81,9 @@ namespace Garvevik
             int currentMannerIntMode = Convert.ToInt32(currentRingerMode);
             MuteModeListener.SoundMode mannerMode = (MuteModeListener.SoundMode)currentMannerIntMode;
 
-            // Calls run in set order. A callback that registers or unregisters during this loop
-            // changes the set while it is being enumerated, and the loop throws.
-            foreach (Action<MuteModeListener.SoundMode> callback in onRingerModeChangedCallbacks)
+            // Calls run in set order over a copy, so a callback may register or unregister during
+            // this loop; the change counts from the next notification.
+            foreach (Action<MuteModeListener.SoundMode> callback in new List<Action<MuteModeListener.SoundMode>>(onRingerModeChangedCallbacks))
             {
                 if (callback == null)
                 {
@@ -107,10 +107,10 @@ namespace Garvevik
             const string ringerModeFunctionName = nameof(MuteModeListener.OnRingerModeChanged);
             const string headSetFunctionName = nameof(MuteModeListener.OnHeadsetModeChanged);
 
-            AndroidJavaClass bridge = new AndroidJavaClass("jp.co.dortedor.chogeplugin.Bridge");
+            using AndroidJavaClass bridge = new AndroidJavaClass("jp.co.dortedor.chogeplugin.Bridge");
             bridge.CallStatic("Init", gameObjectName, ringerModeFunctionName, headSetFunctionName);
-            AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject activity = player.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject activity = player.GetStatic<AndroidJavaObject>("currentActivity");
 
             // The value is compared with the enum's raw numbers. Anything other than 0 or 1, ERROR
             // included, is treated as not silent.
@@ -148,7 +148,7 @@ namespace Garvevik
             int currentModeInt = System.Convert.ToInt32(mode);
             MuteModeListener.HeadsetMode mannerMode = (MuteModeListener.HeadsetMode)currentModeInt;
 
-            foreach (Action<MuteModeListener.HeadsetMode> callback in onHeadsetModeChangedCallbacks)
+            foreach (Action<MuteModeListener.HeadsetMode> callback in new List<Action<MuteModeListener.HeadsetMode>>(onHeadsetModeChangedCallbacks))
             {
                 if (callback == null)
                 {
@@ -172,10 +172,10 @@ namespace Garvevik
             const string ringerModeFunctionName = nameof(MuteModeListener.OnRingerModeChanged);
             const string headSetFunctionName = nameof(MuteModeListener.OnHeadsetModeChanged);
 
-            AndroidJavaClass bridge = new AndroidJavaClass("jp.co.dortedor.chogeplugin.Bridge");
+            using AndroidJavaClass bridge = new AndroidJavaClass("jp.co.dortedor.chogeplugin.Bridge");
             bridge.CallStatic("Init", gameObjectName, ringerModeFunctionName, headSetFunctionName);
-            AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject activity = player.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject activity = player.GetStatic<AndroidJavaObject>("currentActivity");
             headset = (MuteModeListener.HeadsetMode)bridge.CallStatic<int>("GetHeadsetMode", activity);
 
             return headset;

@@ -139,10 +139,12 @@ namespace Garvevik
                                 jsonList = Json.Deserialize(r.Text) as IDictionary;
                             }catch{}
 
-                            foreach(string key in jsonList.Keys){
-                                Debug.Log("FB.Feed result jsonList["+key+"] = " + jsonList[key]);
+                            if(jsonList != null){
+                                foreach(string key in jsonList.Keys){
+                                    Debug.Log("FB.Feed result jsonList["+key+"] = " + jsonList[key]);
+                                }
                             }
-                            if(jsonList.Contains("cancelled")){
+                            if(jsonList != null && jsonList.Contains("cancelled")){
                                 Debug.Log("FacebookFeed callback Cancel.");
                                 if(mOnFacebookFeed!=null) mOnFacebookFeed("0");
                             }else{
@@ -223,6 +225,7 @@ namespace Garvevik
             tex.Apply();
             // Encode texture into PNG
             var screenshot = tex.EncodeToPNG();
+            Destroy(tex);
 
             WWWForm wwwForm = new WWWForm();
             wwwForm.AddField("message", message);
@@ -235,8 +238,8 @@ namespace Garvevik
         }
 
         /// <summary>
-        /// EncodeToPNG requires a readable texture. The callback gets "0" when the response has a
-        /// "cancelled" key, otherwise "1".
+        /// EncodeToPNG requires a readable texture. The callback gets "0" when the upload fails or
+        /// the response has a "cancelled" key, otherwise "1".
         /// </summary>
         public void FacebookShareTextureByAPI(string message, Texture2D texture, System.Action<string> callback = null)
         {
@@ -251,7 +254,7 @@ namespace Garvevik
                     try{
                         jsonList = Json.Deserialize(r.Text) as IDictionary;
                     }catch{}
-                    if(jsonList.Contains("cancelled")){
+                    if(r.Error != null || (jsonList != null && jsonList.Contains("cancelled"))){
                         Debug.Log("FacebookShareImgByAPI Cancel.");
                         if(callback!=null) callback("0");
                     }else{

@@ -345,7 +345,10 @@ namespace Garvevik
         /// <param name="index">Index.</param>
         public void StopBGM(int index)
         {
-            this.BGMIndexInPlaying = -1;
+            if (this.BGMIndexInPlaying == index)
+            {
+                this.BGMIndexInPlaying = -1;
+            }
             if (BGMInfoDict.ContainsKey(index))
             {
                 BGMInfo info = BGMInfoDict[index];
@@ -382,7 +385,7 @@ namespace Garvevik
         /// <param name="index">Index.</param>
         public int PlaySE(int index)
         {
-            return PlaySE(index, volume.SE);
+            return PlaySE(index, 1.0f);
         }
 
         /// <summary>
@@ -411,8 +414,8 @@ namespace Garvevik
                 if (!SEsources[i].isPlaying)
                 {
                     SEsources[i].clip = SE[index];
-                    // The volume is multiplied in twice: with the default vol, volume.SE 0.5 gives
-                    // 0.25.
+                    // vol scales the stored SE volume: with the default vol 1, volume.SE 0.5 gives
+                    // 0.5.
                     SEsources[i].volume = volume.SE * vol * 1.0f;
                     SEsources[i].Play();
                     SeFadeFlag[i] = 0;

@@ -4,8 +4,7 @@ using System.Collections.Generic;
 namespace SolsaVex
 {
 	/// <summary>
-	/// Objects are only ever added, never removed, so destroyed ActiveLayer components stay in the
-	/// list.
+	/// Objects are added by ActiveLayer.Start; destroyed ones are dropped at the next layer change.
 	/// </summary>
 	class ActiveLayerManager : SingletonBehaviour<ActiveLayerManager>
 	{
@@ -37,6 +36,7 @@ namespace SolsaVex
 
 		private void setActive(int layer, bool sw)
 		{
+			activeObjects.RemoveAll(obj => obj == null);
 			foreach(var active in activeObjects)
 			{
 				// Objects on layer -1 match every request, so they are switched on and off with

@@ -12,8 +12,7 @@ namespace SolsaVex
 		public MotionCallback callback = null;
 
 		/// <summary>
-		/// The component tolerates a missing Animator: most methods return early, but
-		/// SetAnimationEnabled does not check for it.
+		/// The component tolerates a missing Animator: its methods return early without one.
 		/// </summary>
 		protected Animator _animator = null;
 		private GameObject _body = null;
@@ -52,7 +51,7 @@ namespace SolsaVex
 			// so Init has run before the caller gets the object.
 			var parent = Create(parent_transform, prefab, false, false);
 			Debug.Assert(parent != null);
-			AnimationBehaviour kaizer_ani = parent.AddComponent("AnimationBehaviour") as AnimationBehaviour;
+			AnimationBehaviour kaizer_ani = parent.AddComponent<AnimationBehaviour>();
 			kaizer_ani.Init();
 			return kaizer_ani;
 		}
@@ -117,8 +116,8 @@ namespace SolsaVex
 			
 			if(sw == true){
 				// The speed is read before SetSpeed(0) overwrites _speed, then stored back, so
-				// unpausing restores it; pausing twice in a row makes the restore speed 0.
-				float speed = _animator.speed;
+				// unpausing restores it, also after pausing twice in a row.
+				float speed = _speed;
 				this.SetSpeed(0);
 				_speed = speed;
 			}else{
@@ -144,6 +143,10 @@ namespace SolsaVex
 		
 		public virtual void SetAnimationEnabled(bool sw)
 		{
+			if(!_animator){
+				return;
+			}
+			
 			_animator.enabled = sw;
 		}
 

@@ -270,9 +270,9 @@ namespace SolsaVex
 			if(GetTouchCount() == 1){
 				if(GetTouchPhase() == TOUCH_MOVED){
 					Vector2 move = GetTouchDeltaPosition();
-					// Movement at or above the threshold in any single frame cancels a click in
-					// progress.
-					if(MOVE_MIN_LIMIT <= move.magnitude){
+					// Movement at or above the threshold (in pixels, as the delta is in units) in any
+					// single frame cancels a click in progress.
+					if(MOVE_MIN_LIMIT * PIXCEL_TO_UNITS <= move.magnitude){
 						click_state = 0;
 						clickPhase = CLICK_NONE;
 					}
@@ -294,8 +294,8 @@ namespace SolsaVex
 			}
 			#endregion
 			
-			// The phase is read from the first touch only, so the pinch logic reacts to finger 0
-			// moving or ending.
+			// The phase is read from the first touch; a pinch also follows finger 1 moving, but
+			// ends only with finger 0.
 			int phase = GetTouchPhase();
 			
 			#region マルチタッチ判定	
@@ -322,7 +322,7 @@ namespace SolsaVex
 					}
 					
 					// タッチ中.
-					if(phase == TOUCH_MOVED){
+					if(phase == TOUCH_MOVED || Input.GetTouch(1).phase == TouchPhase.Moved){
 						// A positive delta means the fingers moved closer, which sets PINCH_OUT.
 						// E.g. 300 to 260 gives 40, above 25, so PINCH_OUT.
 						var delta = pinchDistance - dist;

@@ -86,7 +86,8 @@ namespace UI
 		}
 
 		/// <summary>
-		/// Snaps to the start of a transition: scale 0 before a fade-out, full scale otherwise.
+		/// Snaps to where a transition ends: scale 0 after a fade-out (a FadeIn then opens from
+		/// it), full scale otherwise (a Focus or FadeOut then closes from it).
 		/// </summary>
 		public void Init(Step step)
 		{

@@ -164,7 +164,7 @@ namespace UI
 
 							string now_str = System.DateTime.Now.ToString("yyyyMMdd");
 							// 前回ボーナスを受け取った日と比較する
-							if( now_str.CompareTo(Data.UserData.Instance.GetString("sns_incentive_time")) == 1 )
+							if( 0 < now_str.CompareTo(Data.UserData.Instance.GetString("sns_incentive_time")) )
 							{
 								// This path adds 10 keys with no 999 cap.
 								int key = Data.UserData.Instance.GetInt( "key_count", 0 ) +10;

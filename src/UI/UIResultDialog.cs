@@ -295,7 +295,7 @@ namespace UI
                             // "yyyyMMdd" strings sort in date order, so the bonus is given only
                             // when today is later than the stored day. That limits the bonus to
                             // once a day, shared between Twitter and Facebook.
-                            if (now_day.CompareTo(UserData.Instance.GetString(UserData.Parameter.sns_incentive_time)) == 1)
+                            if (0 < now_day.CompareTo(UserData.Instance.GetString(UserData.Parameter.sns_incentive_time)))
                             {
                                 int key_count = UserData.Instance.GetInt(UserData.Parameter.key_count);
                                 totalKey.SetActive(true);
@@ -392,7 +392,7 @@ namespace UI
                             facebookSended = true;
 
                             string now_day = DateTime.Now.ToString("yyyyMMdd");
-                            if (now_day.CompareTo(UserData.Instance.GetString(UserData.Parameter.sns_incentive_time)) == 1)
+                            if (0 < now_day.CompareTo(UserData.Instance.GetString(UserData.Parameter.sns_incentive_time)))
                             {
                                 int key_count = UserData.Instance.GetInt(UserData.Parameter.key_count);
                                 totalKey.SetActive(true);

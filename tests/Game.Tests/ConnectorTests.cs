@@ -110,6 +110,7 @@ public class ConnectorTests : IDisposable
 	[Theory]
 	[InlineData("<html>maintenance</html>")]
 	[InlineData("[1, 2]")]
+	[InlineData("")]
 	public void AnswerThatIsNotAJsonObjectGivesOneGenericError(string body)
 	{
 		using var canned = new Canned(body);
@@ -119,18 +120,6 @@ public class ConnectorTests : IDisposable
 		Host.Wait(0.5f);
 		Assert.Empty(r.answers);
 		Assert.Equal(Generic, Assert.Single(r.errors).message);
-	}
-
-	[Fact]
-	public void EmptyAnswerCallsNeitherCallback()
-	{
-		using var canned = new Canned("");
-		Connector conn = StartConnector(canned.Port);
-		var r = new Result();
-		conn.StatusCheck(r.Answer, r.Error);
-		Host.Wait(0.5f);
-		Assert.Empty(r.answers);
-		Assert.Empty(r.errors);
 	}
 
 	[Fact]

@@ -107,16 +107,17 @@ public class GameTests
 		Assert.Equal(5, red.GetWalkCount());
 		Room.Draw((1, 1), (0, 2));            // needs a step left, back the way the route came in: refused
 		Assert.Equal(5, red.GetWalkCount());
-		Room.Draw((1, 1), (2, 2));            // not a neighbour: a shortest path is searched
+		Room.Draw((1, 1), (2, 2));            // not a neighbour: a shortest path is searched, first along the heading (right)
 		Assert.Equal(3, red.GetWalkCount());
-		Assert.Same(TileManager.Instance.GetTile(1, 2), red.routeInfos[3].tile);
-		Room.Draw((2, 2), (2, 1));
+		Assert.Same(TileManager.Instance.GetTile(2, 1), red.routeInfos[3].tile);
+		Room.Draw((2, 2), (2, 1));            // dragged back
 		Vector2 box = new Vector2(Room.At(2, 1).x, Room.At(1, 0).y);   // the box cell's centre (its own hit rect is empty)
 		Host.Touch(Room.At(2, 1).x, Room.At(2, 1).y); Host.Wait(0.1f); Host.Move(box.x, box.y); Host.Wait(0.1f); Host.Release(); Host.Wait(0.2f);
+		Assert.Equal(4, red.GetWalkCount());
+		Room.Draw((2, 1), (2, 2), (1, 2));
+		Room.Draw((1, 2), (0, 0));            // 3 steps, 2 left
 		Assert.Equal(2, red.GetWalkCount());
-		Room.Draw((2, 1), (0, 0));            // 3 steps, 2 left
-		Assert.Equal(2, red.GetWalkCount());
-		Room.Draw((2, 1), (1, 1), (1, 0), (0, 0));   // stops at 0
+		Room.Draw((1, 2), (0, 2), (0, 1), (0, 0));   // stops at 0
 		Assert.Equal(8, red.routeInfos.Count);
 		Assert.Equal(0, red.GetWalkCount());
 	}

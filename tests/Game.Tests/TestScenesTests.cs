@@ -61,13 +61,15 @@ public class TestScenesTests
 	}
 
 	[Fact]
-	public void SampleSceneSharesToGooglePlusThroughTheAppsPlugIn()
+	public void SampleSceneSharesToGooglePlusThroughTheAppsPlugInAndReportsAFailedFacebookUpload()
 	{
 		var run = new Engine("SampleScene", development: false);
 		Host.Wait(0.5f);
 		run.Tap("6 SNSShare", 0.1f).Tap("Google", 0.1f).Tap("GoogleSS", 1f);
 		Assert.True(run.Printed("intent: android.intent.action.SEND type=text/plain TEXT=google http://www.google.co.jp/"));
 		Assert.Contains(run.Lines, l => l.StartsWith("intent: android.intent.action.SEND type=image/png TEXT=google http://www.google.co.jp/ STREAM=file://" + run.Dir + "/screenshot_"));
+		run.Tap("FBSS2", 0.5f);   // no account is signed in, so the photo upload fails
+		Assert.True(run.Printed("dialog: callback_TakeScreenshot / param 0 [OK]"));
 		Assert.Empty(run.Errors());
 	}
 

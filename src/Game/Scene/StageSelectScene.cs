@@ -382,6 +382,8 @@ namespace Game.Scene {
 				}
 				if (isAllClear) {
 					step = Step.Auto;
+				} else {
+					step = Step.Select;
 				}
 			} else {
 				step = Step.Select;
