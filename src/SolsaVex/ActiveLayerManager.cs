@@ -23,6 +23,7 @@ namespace SolsaVex
 		{
 			get{ return _active; }
 			set{
+				activeObjects.RemoveAll(obj => obj == null);
 				if(value != ActiveLayer.AllLayer)
 				{
 					// Choosing a specific layer first disables every registered object, then
@@ -36,7 +37,6 @@ namespace SolsaVex
 
 		private void setActive(int layer, bool sw)
 		{
-			activeObjects.RemoveAll(obj => obj == null);
 			foreach(var active in activeObjects)
 			{
 				// Objects on layer -1 match every request, so they are switched on and off with
