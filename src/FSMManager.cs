@@ -25,7 +25,7 @@ public class FSMManager : SingletonBehaviour<FSMManager> {
 	{
 		// A repeated key replaces the earlier state. One state object is shared by every object
 		// using it, so it must not hold data for a single object.
-		fsmList[key]=fsm as BaseFSM;
+		fsmList[key]=fsm;
         fsm.stateName = key;
 	}
 	

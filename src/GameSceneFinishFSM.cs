@@ -35,7 +35,7 @@ public class GameSceneFinishFSM : FSMState<GameScene> {
 			// クリアを記録
 			UserData.Instance.SetInt( "stage_clear" + index, 1 );
 			
-			StageParam.Param param = GameData.Instance.GetStageParam< int >( "Id", ( int )index );
+			StageParam.Param param = GameData.Instance.GetStageParam< int >( "Id", index );
 
 			// 現在のカギの数を取得
 			int current_key = UserData.Instance.GetInt( "key_count", 0 );

@@ -145,7 +145,7 @@ public class GameSceneIdleFSM : FSMState<GameScene> {
 			// 手前にあるルートの数
 			int left = 0;
 			foreach(RouteInfo ri in infos) {
-				if(ri.flag.IsContain((int)RouteInfo.Flag.FRONT)) {
+				if(ri.flag.IsContain(RouteInfo.Flag.FRONT)) {
 					left++;
 				}
 			}
@@ -153,7 +153,7 @@ public class GameSceneIdleFSM : FSMState<GameScene> {
 			// 手前のルートが１つだけの場合、そのキャラにする
 			if(left == 1) {
 				foreach(RouteInfo ri in infos) {
-					if(ri.flag.IsContain((int)RouteInfo.Flag.FRONT)) {
+					if(ri.flag.IsContain(RouteInfo.Flag.FRONT)) {
 						_changeState(ri, touch_tile);
 						return;
 					}
@@ -170,7 +170,7 @@ public class GameSceneIdleFSM : FSMState<GameScene> {
 
 			// アクティブだと遷移するルートがない場合はタイルの手前にあるキャラクターのルートをアクティブにする
 			foreach(RouteInfo ri in infos) {
-				if(ri.flag.IsContain((int)RouteInfo.Flag.FRONT)) {
+				if(ri.flag.IsContain(RouteInfo.Flag.FRONT)) {
 					_changeState(ri, touch_tile);
 					return;
 				}
@@ -192,11 +192,11 @@ public class GameSceneIdleFSM : FSMState<GameScene> {
 
 		// 手前にルートがあった場合
 		int flag = touch_tile.GetRoutesFlag();
-		if(SolsaVex.Utility.IsBit(flag, (int)RouteInfo.Flag.FRONT)) {
+		if(SolsaVex.Utility.IsBit(flag, RouteInfo.Flag.FRONT)) {
 			entity.FSM.ChangeState("GameSceneTouchLineFront");
 
 			// 先頭にキャラクターがおり、その先頭がタイルの場合
-		} else if(SolsaVex.Utility.IsBit(flag, (int)RouteInfo.Flag.CHARA_START)) {
+		} else if(SolsaVex.Utility.IsBit(flag, RouteInfo.Flag.CHARA_START)) {
 			entity.FSM.ChangeState("GameSceneTouchChara");
 
 			// 手前にも先頭にもルートがなかった場合

@@ -74,8 +74,8 @@ public class GameSceneTouchCharaFSM : FSMState<GameScene> {
 					// comes in from the reverse direction and becomes the new front.
 					ri0 = t0.GetEmptyRouteInfo(true);
 					ri0.chara = chara;
-					ri0.flag.Remove((int)RouteInfo.Flag.FRONT);
-					ri0.flag.Add((int)RouteInfo.Flag.CHARA_START);
+					ri0.flag.Remove(RouteInfo.Flag.FRONT);
+					ri0.flag.Add(RouteInfo.Flag.CHARA_START);
 					ri0.to = dirIndex;
 					t0.UpdateRoute();
 
@@ -86,7 +86,7 @@ public class GameSceneTouchCharaFSM : FSMState<GameScene> {
 					t1 = next_tile;
 					ri1 = t1.GetEmptyRouteInfo(true);
 					ri1.chara = chara;
-					ri1.flag.Add((int)RouteInfo.Flag.FRONT);
+					ri1.flag.Add(RouteInfo.Flag.FRONT);
 					ri1.from = Dir.GetRevDir(dirIndex);
 					t1.UpdateRoute();
 
@@ -120,7 +120,7 @@ public class GameSceneTouchCharaFSM : FSMState<GameScene> {
 		// 今回はキャラクターの先削除しない
 		// 指定タイルのrouteInfoの行き先をなくし手前にする
 		target.to = Dir.NONE;
-		target.flag.Add((int)RouteInfo.Flag.FRONT);
+		target.flag.Add(RouteInfo.Flag.FRONT);
 		target.tile.UpdateRoute();
 
 		chara.SetActiveRoute(true);

@@ -71,7 +71,7 @@ public class GameSceneTouchLineFSM : FSMState<GameScene> {
 		// 今回はキャラクターの先削除しない
 		// 指定タイルのrouteInfoの行き先をなくし手前にする
 		target.to = Dir.NONE;
-		target.flag.Add((int)RouteInfo.Flag.FRONT);
+		target.flag.Add(RouteInfo.Flag.FRONT);
 		target.tile.UpdateRoute();
 
 		chara.SetActiveRoute(true);
