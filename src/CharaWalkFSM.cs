@@ -72,14 +72,12 @@ public class CharaWalkFSM : BaseFSM {
     }
 
     Vector3 GetMoveVector(CharaBehaviour self) {
-        CharaBehaviour me = self as CharaBehaviour;
-
-        if (me.routeInfos.Count == 0) {
+        if (self.routeInfos.Count == 0) {
             return Vector3.zero;
         }
         
-        Vector3 tile_pos = me.routeInfos[0].tile.GetPosition();
-        Vector3 self_pos = me.GetPosition();
+        Vector3 tile_pos = self.routeInfos[0].tile.GetPosition();
+        Vector3 self_pos = self.GetPosition();
 
         if(tile_pos==self_pos)
         {
