@@ -76,9 +76,9 @@ public class CharaBehaviour : GameBehaviour {
 		DG.Tweening.Ease ey = Ease.Linear;
 		// Direction 4 marks no side (start or portal); those moves stay linear with a straight z
 		// tween.
-		if (from == 4) {
+		if (from == Dir.NONE) {
 			is_portal = true;
-		} else if (to == 4) {
+		} else if (to == Dir.NONE) {
 			is_portal = true;
      	} else if (Dir.GetRevDir(from) == to) {
 			// 逆方向へ戻る
@@ -86,8 +86,8 @@ public class CharaBehaviour : GameBehaviour {
 			//! 90度移動
 			switch (from) {
 				// On a turn, opposing sine eases on x and y bend the straight path into a curve.
-				case 3:		// Left
-				case 1:		// Right
+				case Dir.LEFT:		// Left
+				case Dir.RIGHT:		// Right
 					ex = Ease.OutSine;
 					ey = Ease.InSine;
 					break;
@@ -454,7 +454,7 @@ public class CharaBehaviour : GameBehaviour {
 	public string GetDir2AnimationName(string action, int from_dir, int to_dir) {
 		// Both 4 gives the bare action; otherwise suffixes come from DEFAULT_ANIMATION with 0..3
 		// meaning back, right, front, left.
-		if (from_dir == 4 && to_dir == 4) {
+		if (from_dir == Dir.NONE && to_dir == Dir.NONE) {
 			return action;
 		}
 
@@ -465,10 +465,10 @@ public class CharaBehaviour : GameBehaviour {
 				ret += DEFAULT_ANIMATION[to_dir];
 			}
 		} else {
-			if (from_dir != 4) {
+			if (from_dir != Dir.NONE) {
 				ret += DEFAULT_ANIMATION[Dir.GetRevDir(from_dir)];
 			}
-			if (to_dir != 4) {
+			if (to_dir != Dir.NONE) {
 				ret += DEFAULT_ANIMATION[to_dir];
 			}
 		}
@@ -506,8 +506,8 @@ public class CharaBehaviour : GameBehaviour {
 
 		int dir = Dir.GetRevDir(routeInfos[count].from);
 		// No incoming side (4) falls back to facing 2.
-		if (dir == 4) {
-			dir = 2;
+		if (dir == Dir.NONE) {
+			dir = Dir.DOWN;
 		}
 
 		string stateString = "wait";
@@ -518,11 +518,11 @@ public class CharaBehaviour : GameBehaviour {
 			// プレイ状態から待機して４方向最初の方向にいて足跡が戻ってこない状態にする
 			if (count == 0) {
 				stateString = "stand";
-				dir = 4;
+				dir = Dir.NONE;
 			}
 		}
 		
-		SetAnimation(GetDir2AnimationName(stateString, 4, dir), true);
+		SetAnimation(GetDir2AnimationName(stateString, Dir.NONE, dir), true);
 	}
 
 	//! 歩けるルート情報を返す
@@ -562,7 +562,7 @@ public class CharaBehaviour : GameBehaviour {
 	//! 足跡生成(本来walkだけどtileリセットで呼んでいるので注意)
 	public void ClearTileBefore(Tile tile, int from, int to) {
 		// Footprint effects need both sides real, and obstacle tiles get none.
-		if (from != 4 && to != 4 && tile.flag.IsContain(Tile.Flags.OBSTACLE) == false) {
+		if (from != Dir.NONE && to != Dir.NONE && tile.flag.IsContain(Tile.Flags.OBSTACLE) == false) {
 			string[] letter = new string[] {
 				"F", "R", "B", "L",
 			};

@@ -97,13 +97,13 @@ public class EndingSceneInitFSM : FSMState<EndingScene> {
             // The starting tile is marked with flag 11 and entry side 3, as in the title demo
             // route.
             to_info.flag.Add( 11 );
-            to_info.from = 3;
+            to_info.from = Dir.LEFT;
             chara.routeInfos.Add( to_info );
             
             // 終点までキャラを進める
             while ( to != null ) {
                 // 次のタイルと位置を取得する
-                int nextToPos = 1;
+                int nextToPos = Dir.RIGHT;
                 Tile from = to;
                 to = to.GetNextTile( nextToPos );
                 

@@ -104,7 +104,7 @@ public class GameSceneFinishFSM : FSMState<GameScene> {
 			
 			string animation_name = "result" + animation_index;
 
-			animation_name = chara.GetDir2AnimationName( animation_name, 4, 4 );
+			animation_name = chara.GetDir2AnimationName( animation_name, Dir.NONE, Dir.NONE );
 
 			chara.SetAnimation( animation_name, true );
 		}

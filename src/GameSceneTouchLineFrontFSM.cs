@@ -284,7 +284,7 @@ public class GameSceneTouchLineFrontFSM : FSMState <Game.Scene.GameScene>
             if (before_tile != null) {
                 int beforeDir = Dir.GetTileDir(before_tile, current_tile);
 
-                if (beforeDir == 3 || beforeDir == 1) {
+                if (beforeDir == Dir.LEFT || beforeDir == Dir.RIGHT) {
                     if (dir_x != DIR_NONE) dirs[count++] = dir_x;
                     if (dir_y != DIR_NONE) dirs[count++] = dir_y;
                 } else {
