@@ -131,7 +131,7 @@ public class CharaBehaviour : GameBehaviour {
 			routeInfos.RemoveAt(0);
 			// Flag 4 on the new head means others are on the same tile; count includes this chara
 			// so the spin angles split 360 evenly.
-			if (routeInfos[0].flag.IsContain(4)) {
+			if (routeInfos[0].flag.IsContain(Tile.Flag.Overlapped)) {
 				List<RouteInfo> routes = new List<RouteInfo>();
 				routeInfos[0].tile.GetRouteInfos(ref routes, null);
 
@@ -141,7 +141,7 @@ public class CharaBehaviour : GameBehaviour {
 						continue;
 					}
 
-					if (route.flag.IsContain(4) == false) {
+					if (route.flag.IsContain(Tile.Flag.Overlapped) == false) {
 						continue;
 					}
 					// depthの値が違うと当たり判定なし
@@ -162,7 +162,7 @@ public class CharaBehaviour : GameBehaviour {
 						continue;
 					}
 
-					if (route.flag.IsContain(4) == false) {
+					if (route.flag.IsContain(Tile.Flag.Overlapped) == false) {
 						continue;
 					}
 					// depthの値が違うと当たり判定なし
@@ -177,13 +177,13 @@ public class CharaBehaviour : GameBehaviour {
 					// 値セット
 					route.chara.requestState = "chara_integrate_sub";
 					integrateMembers.Add(route.chara);
-					route.flag.Remove(4);
+					route.flag.Remove(Tile.Flag.Overlapped);
 				}
 
 				// 最後に作る
 				requestState = "chara_integrate";
 
-				routeInfos[0].flag.Remove(4);
+				routeInfos[0].flag.Remove(Tile.Flag.Overlapped);
 			} else {
 				// スペシャルモードを見つけられなかったら終わり
 				if (requestState != "chara_integrate_sub") {

@@ -116,12 +116,12 @@ public class EndingSceneInitFSM : FSMState<EndingScene> {
                 from_info.to = nextToPos;
                 // The previous tile is no longer the route end, so its end flag 2 moves to the new
                 // tile.
-                from_info.flag.Remove( 2 );
+                from_info.flag.Remove( RouteInfo.Flag.FRONT );
                 
                 // 次のタイルにルート情報を設定する
                 RouteInfo info = to.GetEmptyRouteInfo( true );
                 info.chara = chara;
-                info.flag.Add( 2 );
+                info.flag.Add( RouteInfo.Flag.FRONT );
                 info.from = Dir.GetRevDir( nextToPos );
                 chara.routeInfos.Add( info );
                 // depth records the tile's position along the route, counting from 1 at the start
