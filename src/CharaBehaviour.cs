@@ -66,7 +66,7 @@ public class CharaBehaviour : GameBehaviour {
 		Vector3 target_position = current_tile.GetDrawPosition() + new Vector3(0.32f, 0.32f, spriteDepth + (current_tile.GetPosition().y - current_tile.GetDrawPosition().z));
 		//! 移動先が変更になった時の処理
 		/// ターゲット変更なし
-		Vector3 dir = Dir.GetDir2Vector(to) * 64 * OFFSET_X * 0.01f;
+		Vector3 dir = Dir.GetDir2Vector(to) * GameDefine.TILE_PX_X * OFFSET_X * GameDefine.PX_TO_UNIT;
 		// dir.y is added to z as well, keeping depth tied to the screen y.
 		target_position += new Vector3(dir.x, dir.y, dir.y);
 

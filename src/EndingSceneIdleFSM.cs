@@ -91,7 +91,7 @@ public class EndingSceneIdleFSM : FSMState<EndingScene> {
 			SoundWrapper.Instance.PlaySE( "se01_2" );
 		    // The short delay lets the sound effect start before the app leaves for the store
 		    // page.
-		    entity.DelayAction( 0.2f, delegate() {
+		    entity.DelayAction( GameDefine.OpenURLDelay, delegate() {
 				Application.OpenURL( Garvevik.Connector.GetReviewURL() );
 			});
 			break;

@@ -69,7 +69,7 @@ public class GameBehaviour : AnimationBehaviour
 		_dataPosition = pos;
 		
 		// Grid units are turned into draw units via TILE_SIZE*0.01; z is kept as it is.
-		Vector3 sPos = new Vector3(pos.x*GameConst.TILE_SIZE*0.01f,pos.y*GameConst.TILE_SIZE*0.01f,pos.z);
+		Vector3 sPos = new Vector3(pos.x*GameConst.TILE_SIZE*GameDefine.PX_TO_UNIT,pos.y*GameConst.TILE_SIZE*GameDefine.PX_TO_UNIT,pos.z);
 		base.SetPosition( sPos );
 
 	}

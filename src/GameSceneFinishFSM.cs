@@ -48,7 +48,7 @@ public class GameSceneFinishFSM : FSMState<GameScene> {
 			UserData.Instance.SetInt( "key_count", new_key );
 
 			// Stage 64 is the last regular stage; clearing it opens area 8.
-			if ( index == 64 ) {
+			if ( index == GameDefine.AllStageNum ) {
 			    // ５－８クリア　で　シークレット解放
 			    UserData.Instance.SetInt( "area_open" + (7+1), 1 );
 			}
@@ -72,9 +72,9 @@ public class GameSceneFinishFSM : FSMState<GameScene> {
 		} else {
 		
 		    // 色ごとの残りゴミ数を取得する
-		    int[] trashRemain = new int [ 4 ];
+		    int[] trashRemain = new int [ GameDefine.TRASH_GAME_ID_NUM ];
 		    // Index 0 is included here although isClear only checks colours 1..3.
-		    for ( int i = 0; i < 4; i++) {
+		    for ( int i = 0; i < GameDefine.TRASH_GAME_ID_NUM; i++) {
 		        trashRemain[ i ] = SolsaVex.SingletonBehaviour< TileManager >.Instance.trashCounts[ i ] 
 		            - SolsaVex.SingletonBehaviour< TileManager >.Instance.trashedCounts[ i ];
 		    }
@@ -125,7 +125,7 @@ public class GameSceneFinishFSM : FSMState<GameScene> {
 	    
 	    if ( SolsaVex.SingletonBehaviour< TileManager >.Instance.trashCount > 0 ) {
 		    // Colour 0 is skipped, so trash of that slot never blocks a clear.
-		    for ( int count = 1; count < 4; count++ ) {
+		    for ( int count = 1; count < GameDefine.TRASH_GAME_ID_NUM; count++ ) {
 	            if ( SolsaVex.SingletonBehaviour< TileManager >.Instance.trashedCounts[ count ] < SolsaVex.SingletonBehaviour< TileManager >.Instance.trashCounts[ count ] ) {
 	                return false;
 	            }
@@ -178,9 +178,9 @@ public class GameSceneFinishFSM : FSMState<GameScene> {
 			int index = UserData.Instance.GetInt( "current_stage_index" );
 
             // ステージ選択画面へ
-		    if ( 64 <= index ) {
+		    if ( GameDefine.AllStageNum <= index ) {
 		        SoundWrapper.Instance.StopBGM();
-		        if( index == 64 ) {
+		        if( index == GameDefine.AllStageNum ) {
 			        SceneManager.Instance.Load( "EndingScene" );
 			    } else {
 			        SceneManager.Instance.Load( "StageSelectScene" );

@@ -167,7 +167,7 @@ public class GameSceneInitFSM : FSMState<GameScene> {
 		TileManager.Instance.ActiveBg(false);
 
 		// ステージ背景の作成
-		int bgType = (index <= 64) ? ((index - 1) / 8) : (index - 64 - 1) / 2;
+		int bgType = (index <= GameDefine.AllStageNum) ? ((index - 1) / GameDefine.AreaNum) : (index - GameDefine.AllStageNum - 1) / GameDefine.SpecialStageNum;
 		Debug.Log("Create Bg Index : " + bgType);
 
 		// 背景の色を設定する
