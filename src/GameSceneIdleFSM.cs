@@ -20,24 +20,24 @@ public class GameSceneIdleFSM : FSMState<GameScene> {
 	/// </summary>
 	public override void OnStart() {
 		// キャラクターのコライダーをアクティブにする
-		bool onlyOneStackChara = false;
+		bool routeDrawn = false;
 		foreach(var c in ObjectManager.Instance.charas) {
 			c.SetActiveCollider(true);
-			if(1 < c.routeInfos.Count) onlyOneStackChara = true;
+			if(1 < c.routeInfos.Count) routeDrawn = true;
 		}
-		TileManager.Instance.Grid(onlyOneStackChara);
+		TileManager.Instance.Grid(routeDrawn);
 
 		// チュートリアル時の追加処理
 		if(Tutorial.Instance.isPlay) {
-			entity.SetButtons(true, false, onlyOneStackChara ? ToggleButton.State.Normal : ToggleButton.State.Disable, ToggleButton.State.Disable, false);
+			entity.SetButtons(true, false, routeDrawn ? ToggleButton.State.Normal : ToggleButton.State.Disable, ToggleButton.State.Disable, false);
 		}
 		// 通常
 		else {
 			entity.stageLabel.alpha = 1;
 			entity.SetButtons(
-				true, onlyOneStackChara,
-				onlyOneStackChara ? ToggleButton.State.Normal : ToggleButton.State.Disable,
-				onlyOneStackChara ? ToggleButton.State.Normal : ToggleButton.State.Disable,
+				true, routeDrawn,
+				routeDrawn ? ToggleButton.State.Normal : ToggleButton.State.Disable,
+				routeDrawn ? ToggleButton.State.Normal : ToggleButton.State.Disable,
 				true
 			);
 		}
@@ -143,15 +143,15 @@ public class GameSceneIdleFSM : FSMState<GameScene> {
 		// 複数キャラクターがいる
 		else {
 			// 手前にあるルートの数
-			int left = 0;
+			int frontCount = 0;
 			foreach(RouteInfo ri in infos) {
 				if(ri.flag.IsContain(RouteInfo.Flag.FRONT)) {
-					left++;
+					frontCount++;
 				}
 			}
 
 			// 手前のルートが１つだけの場合、そのキャラにする
-			if(left == 1) {
+			if(frontCount == 1) {
 				foreach(RouteInfo ri in infos) {
 					if(ri.flag.IsContain(RouteInfo.Flag.FRONT)) {
 						_changeState(ri, touch_tile);
