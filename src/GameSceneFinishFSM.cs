@@ -189,14 +189,14 @@ public class GameSceneFinishFSM : FSMState<GameScene> {
 			}
 
             int area = 0;
-            int rev_chapter = 0;
-            int page = 0;
+            int floor = 0;
+            int door = 0;
 
-            GameDefine.ConvertStageIndex( index, ref area, ref rev_chapter, ref page );
+            GameDefine.ConvertStageIndex( index, ref area, ref floor, ref door );
 
             // A boss stage whose next area is still closed returns to stage select with auto
             // scroll instead of starting the next stage.
-            if ( rev_chapter == 1 && page == 3 ) {
+            if ( floor == 1 && door == 3 ) {
                 // ボス面なら
                     if ( UserData.Instance.GetInt( "area_open" + ( area + 1 ) ) == 0 ) {
                         // 次エリアがまだ解放されていないなら 解放された時のみ
