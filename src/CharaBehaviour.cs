@@ -642,12 +642,12 @@ public class CharaBehaviour : GameBehaviour {
 
 		// 回転を描写にアタッチ
 		float spinZ = spinPivot.y / 0.64f;
-		Vector3 speed = new Vector3(
+		Vector3 position = new Vector3(
 			spinPivot.x + add.x,
 			spinPivot.y + add.y,
 			spriteDepth + spinZ + add.y
 		);
-		SetDrawPosition(speed);
+		SetDrawPosition(position);
 		
 		//! 8方向0~7の配列
 		float[] range = new float[] {
