@@ -90,10 +90,10 @@ public class RouteInfo
 	/// </summary>
 	public bool IsEmpty()
 	{
-		if (from != 4) {
+		if (from != Dir.NONE) {
 			return false;
 		}
-		if (to != 4) {
+		if (to != Dir.NONE) {
 			return false;
 		}
 		if( flag.Get() != 0 ){
@@ -107,8 +107,8 @@ public class RouteInfo
     /// </summary>
 	public void Clear()
     {
-		from = 4;
-        to = 4;
+		from = Dir.NONE;
+        to = Dir.NONE;
         flag.Set(0);
         depth = 0;
         chara = null;

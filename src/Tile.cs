@@ -159,7 +159,7 @@ public class Tile : GameBehaviour
 		foreach (var info in infos)
 		{
 			// A route still being drawn has no exit yet, marked by to == 4.
-			if (info.to == 4) return info;
+			if (info.to == Dir.NONE) return info;
 		}
 		return null;
 	}
@@ -239,8 +239,8 @@ public class Tile : GameBehaviour
 				// A direction value of 4 marks an open end (nothing entered or nothing left yet),
 				// so it adds no bit; one bit per side gives 1, 2, 4 or 8 for a dead end, 5 or 10
 				// for straight, and other pairs for curves.
-				if (routes[i].from != 4 ) bit |= (int)(1 << (routes[i].from & 31));
-				if (routes[i].to != 4) bit |= (int)(1 << (routes[i].to & 31));
+				if (routes[i].from != Dir.NONE ) bit |= (int)(1 << (routes[i].from & 31));
+				if (routes[i].to != Dir.NONE) bit |= (int)(1 << (routes[i].to & 31));
 
 				if (0 < bit )
 				{
@@ -253,7 +253,7 @@ public class Tile : GameBehaviour
 						sprite_name += "Start";
                         bit |= (1 << (int)Direction.max);
                     }
-                    else if (routes[i].to == 4)
+                    else if (routes[i].to == Dir.NONE)
 					{
 						sprite_name += "Front";
 					}
