@@ -239,8 +239,8 @@ public class Tile : GameBehaviour
 				// A direction value of 4 marks an open end (nothing entered or nothing left yet),
 				// so it adds no bit; one bit per side gives 1, 2, 4 or 8 for a dead end, 5 or 10
 				// for straight, and other pairs for curves.
-				if (routes[i].from != Dir.NONE ) bit |= (int)(1 << (routes[i].from & 31));
-				if (routes[i].to != Dir.NONE) bit |= (int)(1 << (routes[i].to & 31));
+				if (routes[i].from != Dir.NONE ) bit |= 1 << (routes[i].from & 31);
+				if (routes[i].to != Dir.NONE) bit |= 1 << (routes[i].to & 31);
 
 				if (0 < bit )
 				{
@@ -287,9 +287,9 @@ public class Tile : GameBehaviour
 					// Only the first route per character colour on this tile keeps its area
 					// sprite; later routes of the same colour hide theirs, so a colour is shaded
 					// once. Colour indexes are masked to 0..31 to fit the int mask.
-					if ( (color_map & (int)(1 << (color_index & 31))) == 0)
+					if ( (color_map & (1 << (color_index & 31))) == 0)
 					{
-						color_map |= (int)(1 << (color_index & 31));
+						color_map |= 1 << (color_index & 31);
 					}
 					else
 					{
