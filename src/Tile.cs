@@ -248,7 +248,7 @@ public class Tile : GameBehaviour
 					var sprite_name = routes[i].chara.routeColor + "Line";
 					// Only the first segment (depth 0) with flag bit 1 set uses the start sprite;
 					// this takes priority over the front and curve looks.
-					if (routes[i].depth == 0 && routes[i].flag.IsContain(1))
+					if (routes[i].depth == 0 && routes[i].flag.IsContain(RouteInfo.Flag.CHARA_START))
 					{
 						sprite_name += "Start";
                         bit |= (1 << (int)Direction.max);
