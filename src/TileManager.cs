@@ -293,13 +293,13 @@ public class TileManager : SingletonBehaviour<TileManager>
 				// -1 marks a cell with no floor; every other id becomes a walkable tile with its
 				// sprite.
 				if( tile_id != -1 ) {
-					tile.flag.Set( (int)Tile.Flag.Move );
+					tile.flag.Set( Tile.Flag.Move );
 					string sprite_name = tile_data.files[x, y];
 					tile.CreateSprite( TILE_SPRITE_SHEET_NAME, sprite_name );
 				}
 				// Id 3 additionally marks the floor as clean (FloorDust is the bit the clear count reads).
 				if( tile_id == 3 ) {
-					tile.flag.Add( (int)Tile.Flag.FloorDust );
+					tile.flag.Add( Tile.Flag.FloorDust );
 				}
 			}
 		}
@@ -342,7 +342,7 @@ public class TileManager : SingletonBehaviour<TileManager>
 						var flag = next_tile.flag;
 						// A dusty or non-walkable neighbour cannot take the tap itself, so this
 						// tile grows by half as much (0.275) toward it.
-						if( flag.IsContain( (int)Tile.Flag.FloorDust ) || !flag.IsContain( (int)Tile.Flag.Move ) ) {
+						if( flag.IsContain( Tile.Flag.FloorDust ) || !flag.IsContain( Tile.Flag.Move ) ) {
 							switch( dir ) {
 							case 0:
 								hit_rect.Set( hit_rect.xMin, hit_rect.yMin + 0.1375f, hit_rect.width, hit_rect.height + 0.275f );
@@ -671,8 +671,8 @@ public class TileManager : SingletonBehaviour<TileManager>
 					// Each pair is visited twice, as (i, j) and (j, i); adding the flag again has
 					// no extra effect on the result.
 					if( write_flag ) {
-						route_list[i].flag.Add( (int)Tile.Flag.Overlapped );
-						route_list[j].flag.Add( (int)Tile.Flag.Overlapped );
+						route_list[i].flag.Add( Tile.Flag.Overlapped );
+						route_list[j].flag.Add( Tile.Flag.Overlapped );
 					}
 					is_overlap = true;
 				}
@@ -696,7 +696,7 @@ public class TileManager : SingletonBehaviour<TileManager>
 				}
 
 				// Counts walkable tiles that currently carry the FloorDust flag.
-				if( tile.flag.IsContain( (int)Tile.Flag.FloorDust ) ) {
+				if( tile.flag.IsContain( Tile.Flag.FloorDust ) ) {
 					cleanTileCount++;
 				}
 			}
