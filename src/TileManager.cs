@@ -315,23 +315,23 @@ public class TileManager : SingletonBehaviour<TileManager>
 				Rect hit_rect = new Rect( 0.32f, 0.32f, 0.55f, 0.55f );
 
 				if( this_tile.IsMove() ) {
-					for( int dir = 0; dir < 4; dir++ ) {
+					for( int dir = 0; dir < Dir.NUM; dir++ ) {
 						Tile next_tile = this_tile.GetNextTile( dir );
 
 						// At the map edge the rect grows by a full 0.55 toward that side, shifted
 						// by half of it, so taps just outside the grid still hit this tile.
 						if( next_tile == null ) {
 							switch( dir ) {
-							case 0:
+							case Dir.UP:
 								hit_rect.Set( hit_rect.xMin, hit_rect.yMin + 0.275f, hit_rect.width, hit_rect.height + 0.55f );
 								break;
-							case 2:
+							case Dir.DOWN:
 								hit_rect.Set( hit_rect.xMin, hit_rect.yMin - 0.275f, hit_rect.width, hit_rect.height + 0.55f );
 								break;
-							case 3:
+							case Dir.LEFT:
 								hit_rect.Set( hit_rect.xMin - 0.275f, hit_rect.yMin, hit_rect.width + 0.55f, hit_rect.height );
 								break;
-							case 1:
+							case Dir.RIGHT:
 								hit_rect.Set( hit_rect.xMin + 0.275f, hit_rect.yMin, hit_rect.width + 0.55f, hit_rect.height );
 								break;
 							}
@@ -344,16 +344,16 @@ public class TileManager : SingletonBehaviour<TileManager>
 						// tile grows by half as much (0.275) toward it.
 						if( flag.IsContain( Tile.Flag.FloorDust ) || !flag.IsContain( Tile.Flag.Move ) ) {
 							switch( dir ) {
-							case 0:
+							case Dir.UP:
 								hit_rect.Set( hit_rect.xMin, hit_rect.yMin + 0.1375f, hit_rect.width, hit_rect.height + 0.275f );
 								break;
-							case 2:
+							case Dir.DOWN:
 								hit_rect.Set( hit_rect.xMin, hit_rect.yMin - 0.1375f, hit_rect.width, hit_rect.height + 0.275f );
 								break;
-							case 3:
+							case Dir.LEFT:
 								hit_rect.Set( hit_rect.xMin - 0.1375f, hit_rect.yMin, hit_rect.width + 0.275f, hit_rect.height );
 								break;
-							case 1:
+							case Dir.RIGHT:
 								hit_rect.Set( hit_rect.xMin + 0.1375f, hit_rect.yMin, hit_rect.width + 0.275f, hit_rect.height );
 								break;
 							}
@@ -504,7 +504,7 @@ public class TileManager : SingletonBehaviour<TileManager>
 				}
 
 				// 隣接方向分
-				for( int dir = 0; dir < 4; dir++ ) {
+				for( int dir = 0; dir < Dir.NUM; dir++ ) {
 					// 隣接タイルの取得
 					Vector3 next_dir = Dir.GetDir2Vector( dir );
 					// Neighbours off the grid return null and are left unlinked, so edge tiles

@@ -228,7 +228,7 @@ public class TutorialDialog : SystemBehaviour
 				// neighbours.
 				tile.RouteClear();
 
-				for (int k = 0; k < 4; ++k) {
+				for (int k = 0; k < Dir.NUM; ++k) {
 					int x = i + (int)Dir.GetDir2Vector(k).x;
 					int y = j + (int)Dir.GetDir2Vector(k).y;
 					if (x < 0 || TILE_SIZE <= x || y < 0 || TILE_SIZE <= y) {
