@@ -443,7 +443,7 @@ public class Tile : GameBehaviour
 	public override void SetPosition(float x, float y)
 	{
 		// Tiles always sit at z 200, behind routes and effects.
-		SetPosition(new Vector3(x, y, 200f));
+		SetPosition(new Vector3(x, y, GameDefine.DEPTH_FLOOR));
 	}
 
 	public override void SetColor(Color col)

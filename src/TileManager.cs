@@ -239,7 +239,7 @@ public class TileManager : SingletonBehaviour<TileManager>
 						create_tile.GetComponent<SpriteRenderer>().sprite = SingletonBehaviour<ResourceManager>.Instance.GetSprite( TILE_SPRITE_SHEET_NAME, bg_file );
 						// Each cell is 0.64 units wide, rows grow downward, and z grows 0.1 per
 						// row so lower rows sit further back; row 3 gets z = 300.3.
-						create_tile.transform.localPosition = new Vector3( x * 0.64f, -y * 0.64f, 300 + ( y * 0.1f ) );
+						create_tile.transform.localPosition = new Vector3( x * 0.64f, -y * 0.64f, GameDefine.DEPTH_BG + ( y * 0.1f ) );
 					}
 				}
 			}
@@ -395,7 +395,7 @@ public class TileManager : SingletonBehaviour<TileManager>
 			create_tile.furniture.GetComponent<SpriteRenderer>().sprite
 				= SingletonBehaviour<ResourceManager>.Instance.GetSprite( sheet, sprite_name );
 			// z starts at 49.9 and grows by 1 per row, so furniture on row 4 sits at 53.9.
-			create_tile.furniture.transform.localPosition = new Vector3( create_tile.GetDrawPosition().x, create_tile.GetDrawPosition().y, 49.9f + ( json_data.y * 1 ) );
+			create_tile.furniture.transform.localPosition = new Vector3( create_tile.GetDrawPosition().x, create_tile.GetDrawPosition().y, GameDefine.DEPTH_FURNITURE + ( json_data.y * 1 ) );
 			create_tile.furniture.transform.localScale = new Vector3( 1.005f, 1.005f, 1 );
 
 			// 配置した範囲分、床をごみ状態にする

@@ -25,7 +25,7 @@ public class TrashBehaviour : GameBehaviour
 	/// <summary> ステップ数 </summary>
 	public int step;
 	/// <summary> スプライトの深さ(手前に表示するため設定) </summary>
-	public float spriteDepth = 80;
+	public float spriteDepth = GameDefine.DEPTH_TRASH;
 
 	#region Instance method
 	/// <summary>

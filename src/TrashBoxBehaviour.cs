@@ -73,7 +73,7 @@ public class TrashBoxBehaviour : GameBehaviour
 	public override void SetPosition( float x, float y )
 	{
 		// Bins sit at depth 49.9 plus the row, the same as furniture on that row and behind trash.
-		SetPosition( new Vector3( x + 0.5f, y + 0.5f, 49.9f + y ) );
+		SetPosition( new Vector3( x + 0.5f, y + 0.5f, GameDefine.DEPTH_FURNITURE + y ) );
 	}
 
 	/// <summary>

@@ -190,7 +190,7 @@ public class TutorialDialog : SystemBehaviour
 			// ゴミ
 			if (0 < tile_info.z && tile_info.z <= 3) {
 				trash = TrashBehaviour.Create(tileBase.transform, tile, "Trash" + TRASH_INDEX2TYPE[(int)tile_info.z]);
-				trash.spriteDepth = 80f;
+				trash.spriteDepth = GameDefine.DEPTH_TRASH;
 				trash.SetPosition(tile_info.x, tile_info.y);
 				trash.cacheTransform.localScale = Vector3.one;
 				trash.currentTile		= tile;
