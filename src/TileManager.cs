@@ -28,9 +28,9 @@ public class TileManager : SingletonBehaviour<TileManager>
 	/// <summary> ゴミの総数 </summary>
 	public int trashCount;
 	/// <summary> 色ごとのゴミの総数 </summary>
-	public int[] trashCounts = new int[4];
+	public int[] trashCounts = new int[GameDefine.TRASH_GAME_ID_NUM];
 	/// <summary> ゴミを捨てたの数 </summary>
-	public int[] trashedCounts = new int[4];
+	public int[] trashedCounts = new int[GameDefine.TRASH_GAME_ID_NUM];
 
 	/// <summary> 背景のルートオブジェクト </summary>
 	[SerializeField]

@@ -183,7 +183,7 @@ public class TutorialDialog : SystemBehaviour
 			sprite.sprite = SingletonBehaviour<ResourceManager>.Instance.GetSprite("Sprites/BgSheet", "FloorClear");
 			// 64 px at 0.01 units per pixel gives 0.64 per tile; z 200.1 keeps the clean floor
 			// behind, and 1.01 scale lets neighbours overlap.
-			sprite.transform.localPosition = new Vector3(tile_info.x * 64f * 0.01f, tile_info.y * 64f * 0.01f, 200.1f);
+			sprite.transform.localPosition = new Vector3(tile_info.x * GameDefine.TILE_PX_X * GameDefine.PX_TO_UNIT, tile_info.y * GameDefine.TILE_PX_Y * GameDefine.PX_TO_UNIT, 200.1f);
 			sprite.transform.localScale = new Vector3(1.01f , 1.01f, 1.01f);
 			baseTiles.Add(baseTile);
 
