@@ -79,7 +79,7 @@ public class SampleScene : MonoBehaviour
 		if (string.IsNullOrEmpty(SaveDataManager.user_id)) {
 			SampleServerAPI.Instance.SignUp(OnSignUp, null);
 		} else {
-			IDText.text = (ObscuredString)SaveDataManager.user_id;
+			IDText.text = SaveDataManager.user_id;
 		}
 	}
 
@@ -447,7 +447,7 @@ public class SampleScene : MonoBehaviour
 				SaveDataManager.DeleteUUID();
 				SaveDataManager.DeleteUserId();
 
-				IDText.text = (ObscuredString)SaveDataManager.user_id;
+				IDText.text = SaveDataManager.user_id;
 			}
 			
 			break;
@@ -473,7 +473,7 @@ public class SampleScene : MonoBehaviour
 		sucess = (jsonList != null && jsonList[ "result" ].ToString().Equals("200"));
 		if( sucess ) {
 			SaveDataManager.user_id = jsonList["usrId"].ToString();
-			IDText.text = (ObscuredString)SaveDataManager.user_id;
+			IDText.text = SaveDataManager.user_id;
 		}
 		else {
 			Debug.LogError( "error" );
@@ -481,7 +481,7 @@ public class SampleScene : MonoBehaviour
 	}
 	
 	public void OnComplete(IDictionary json) {
-		Native.ShowDialog("Sucess JSON", Json.Serialize(json) as string, null, string.Empty);
+		Native.ShowDialog("Sucess JSON", Json.Serialize(json), null, string.Empty);
 	}
 	
 	public void OnError(Garvevik.GarvevikWWWERROR err){

@@ -41,7 +41,7 @@ public class TrashBehaviour : GameBehaviour
 		GameObject obj = SpriteBehaviour.Create( parent_transform, PREFAB_NAME );
 		Debug.Assert( obj != null );
 
-		TrashBehaviour trash = obj.AddComponent<TrashBehaviour>() as TrashBehaviour;
+		TrashBehaviour trash = obj.AddComponent<TrashBehaviour>();
 		trash.Init( create_tile, sprite_name );
 		return trash;
 	}

@@ -43,7 +43,7 @@ public class TrashBoxBehaviour : GameBehaviour
 		GameObject obj = SpriteBehaviour.Create( parent_transform, spath );
 		Debug.Assert( obj != null );
 
-		TrashBoxBehaviour trash = obj.AddComponent<TrashBoxBehaviour>() as TrashBoxBehaviour;
+		TrashBoxBehaviour trash = obj.AddComponent<TrashBoxBehaviour>();
 		trash.Init( create_tile, prefab_name );
 		return trash;
 	}
