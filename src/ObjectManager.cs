@@ -171,8 +171,7 @@ public class ObjectManager : SolsaVex.SingletonBehaviour<ObjectManager> {
 	public void Pause( TYPE type ){
 		// MOVE_PAUSE stops state updates but keeps animations running; only PAUSE freezes the
 		// animations too.
-		bool sw = ( type == TYPE.PLAY ) ? false : true;
-		pause = sw;
+		pause = ( type == TYPE.PLAY ) ? false : true;
 		switch( type ){
 		case TYPE.PLAY:
 			_animationPause( false );

@@ -410,9 +410,7 @@ public class Tile : GameBehaviour
 
 	public static Tile CreateTile(Transform parent_transform, string sprite_file)
 	{
-		var prefab_name = PREFAB_NAME;
-
-		var go = SolsaVex.SpriteBehaviour.Create(parent_transform, prefab_name);
+		var go = SolsaVex.SpriteBehaviour.Create(parent_transform, PREFAB_NAME);
 		var tile = go.AddComponent(typeof(Tile)) as Tile;
 
 		tile.Init(sprite_file);

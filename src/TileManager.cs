@@ -533,8 +533,7 @@ public class TileManager : SingletonBehaviour<TileManager>
 			return null;
 		}
 
-		Tile tile = touch_object.GetComponent<Tile>();
-		return tile;
+		return touch_object.GetComponent<Tile>();
 	}
 
 	/// <summary>

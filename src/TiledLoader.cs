@@ -15,8 +15,7 @@ public class TiledLoader : SystemBehaviour
 		// The path is a resource path handed to the resource manager, not a file system path.
 		TextAsset ta = SingletonBehaviour<ResourceManager>.Instance.Get<TextAsset>( mapResourcePath );
 
-		TMap map = Map.Load<TMap>( ta );
-		return map;
+		return Map.Load<TMap>( ta );
 	}
 	#endregion
 }
