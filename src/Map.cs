@@ -114,12 +114,12 @@ public class Map: SolsaVex.TiledMap.Map {
 	/// <param name="layer"></param>
 	/// <returns></returns>
 	public int GetGameId(int x, int y, LAYER layer = LAYER.FLOOR, TILESET tileset = TILESET.FLOOR) {
-		Property gameId = GetProperty(x, y, layer, tileset);
-		if (null == gameId)
+		Property property = GetProperty(x, y, layer, tileset);
+		if (null == property)
 		{
 			return NONE;
 		}
 		// NONE (-1) means there is no tile or property; a tile that lacks GameId gives 0.
-		return gameId.GetInt(GAME_ID_KEY, 0);
+		return property.GetInt(GAME_ID_KEY, 0);
 	}
 }
