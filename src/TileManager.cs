@@ -460,9 +460,9 @@ public class TileManager : SingletonBehaviour<TileManager>
 				trash.gameId = json_data.gameId;
 			}
 			else {
-				TrashBoxBehaviour trash = ObjectManager.Instance.CreateTrashBox( tile,
+				TrashBoxBehaviour trash_box = ObjectManager.Instance.CreateTrashBox( tile,
 					json_data.spriteName );
-				trash.gameId = json_data.gameId;
+				trash_box.gameId = json_data.gameId;
 				// The tile under a bin is drawn with the dusty floor sprite.
 				tile.CreateSprite( TILE_SPRITE_SHEET_NAME, "FloorDust" );
 			}

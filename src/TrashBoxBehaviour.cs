@@ -43,9 +43,9 @@ public class TrashBoxBehaviour : GameBehaviour
 		GameObject obj = SpriteBehaviour.Create( parent_transform, spath );
 		Debug.Assert( obj != null );
 
-		TrashBoxBehaviour trash = obj.AddComponent<TrashBoxBehaviour>();
-		trash.Init( create_tile, prefab_name );
-		return trash;
+		TrashBoxBehaviour trash_box = obj.AddComponent<TrashBoxBehaviour>();
+		trash_box.Init( create_tile, prefab_name );
+		return trash_box;
 	}
 
 	/// <summary>
