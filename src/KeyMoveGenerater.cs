@@ -21,18 +21,18 @@ public class KeyMoveGenerater : SolsaVex.SingletonBehaviour<KeyMoveGenerater> {
 		for( int i = 0; i < count; ++i ){
 			// Sideways offset of random length between 20% and 100% of width, then turned 90
 			// degrees either way, so each key bows off the straight line.
-			Vector3 dif2			 = dif.normalized * SolsaVex.Math.FRand( width * 0.2f, width, 1000 );
+			Vector3 side_offset			 = dif.normalized * SolsaVex.Math.FRand( width * 0.2f, width, 1000 );
 			float   angle			 = ( SolsaVex.Math.Rand( 0, 100 ) < 50 ) ? 90.0f : -90.0f;
 			Quaternion rotateQuaternion =  Quaternion.Euler( 0, 0, angle );
-			dif2	 = rotateQuaternion * dif2;
+			side_offset	 = rotateQuaternion * side_offset;
 
 
-			Vector3 dif3			 = dif * SolsaVex.Math.FRand(0.1f, 0.3f, 1000 );
+			Vector3 forward_offset			 = dif * SolsaVex.Math.FRand(0.1f, 0.3f, 1000 );
 			// With one or two keys there is no sideways bow, so they fly straight.
 			if( count <= 2 ){
-				dif2 = Vector3.zero;
+				side_offset = Vector3.zero;
 			}
-			Vector3 first_middle_pos = start_position + dif3 + dif2;
+			Vector3 first_middle_pos = start_position + forward_offset + side_offset;
 			GameObject key			 = SolsaVex.SpriteBehaviour.Create( transform, "Prefabs/NGUI/MoveKey" );
 			key.transform.localPosition	= start_position;
 			key.transform.localScale	= new Vector3( 0.2f, 0.2f, 0.2f );
