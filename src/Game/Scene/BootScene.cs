@@ -34,8 +34,7 @@ namespace Game.Scene
 			// An empty user ID is given a fixed value before moving on; both branches then load
 			// the next scene.
 			if (Garvevik.SaveDataManager.user_id == string.Empty) {
-				string chogedebug = "garvevik" + "040";
-				Garvevik.SaveDataManager.user_id = chogedebug;
+				Garvevik.SaveDataManager.user_id = "garvevik" + "040";
 				_loadNextScene();
 			}
 			else {
