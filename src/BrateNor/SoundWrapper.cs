@@ -58,7 +58,7 @@ namespace BrateNor
 			//SoundManagerコンポーネントをつける
 			if(GameObject.Find("SoundManager") == null){
 				GameObject obj = new GameObject("SoundManager");
-				var sound = obj.AddComponent("SoundManager") as SoundManager; // GameObjectに対してAddComponent
+				obj.AddComponent("SoundManager"); // GameObjectに対してAddComponent
 			}
 
 			Init();
