@@ -58,9 +58,7 @@ namespace UI
 		/// </summary>
 		public void Submit()
 		{
-			var value = UIInput.current.value;
-
-			setMessage( value );
+			setMessage( UIInput.current.value );
 			Hide(1);
 		}
 
