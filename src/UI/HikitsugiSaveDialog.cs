@@ -58,26 +58,26 @@ namespace UI
 				
 				// Area 0 is always sent as "1"; the next seven come from area_open1..7, giving
 				// eight values, e.g. "1,0,0,0,0,0,0,0".
-				string area1 = "1";
+				string area_release = "1";
 				for (int i=1; i<8; i++)
 				{
-					area1 += ("," + UserData.Instance.GetInt("area_open"+i.ToString(), 0).ToString());
+					area_release += ("," + UserData.Instance.GetInt("area_open"+i.ToString(), 0).ToString());
 				}
-				body["area_release"] = area1;
+				body["area_release"] = area_release;
 				
-				string stage1 = UserData.Instance.GetInt("stage_clear1", 0).ToString();
+				string stage_release = UserData.Instance.GetInt("stage_clear1", 0).ToString();
 				// Sends 80 values, stage_clear1 to stage_clear80, in the same comma layout the
 				// load side splits.
 				for (int i=1; i<80; i++)
 				{
-					stage1 += ("," + UserData.Instance.GetInt("stage_clear"+(i+1).ToString(), 0).ToString());
+					stage_release += ("," + UserData.Instance.GetInt("stage_clear"+(i+1).ToString(), 0).ToString());
 				}
-				body["stage_release"] = stage1;
+				body["stage_release"] = stage_release;
 				
 				body["sns_incentive"] = UserData.Instance.GetString( "sns_incentive_time" );
 
-				Debug.Log( "area_release:"+area1 );
-				Debug.Log( "stage_release:"+stage1 );
+				Debug.Log( "area_release:"+area_release );
+				Debug.Log( "stage_release:"+stage_release );
 
 				ClientServerAPI.Instance.GetRelationCodeAndPassword(
 					body,
