@@ -273,10 +273,10 @@ namespace UI
                     string stageText = "" + stageID;
                     // Stages above 64 are shown as letters, so 65 becomes "A" and 80 becomes "P".
                     // A stage above 80 would fall outside the array.
-                    if (64 < stageID)
+                    if (GameDefine.AllStageNum < stageID)
                     {
                         var t = new String[] { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J", "K", "L", "M", "N", "O", "P" };
-                        stageText = t[stageID - 64 - 1];
+                        stageText = t[stageID - GameDefine.AllStageNum - 1];
                     }
                     var ep = GameData.Instance.GetStageParam(StageParam.Key.Id, stageID);
                     string text = success ? "ステージ{0}「{1}」クリア!" : "ステージ{0}「{1}」失敗!";
@@ -368,10 +368,10 @@ namespace UI
                     int stageID2 = UserData.Instance.GetInt(UserData.Parameter.current_stage_index);
                     bool success2 = (UserData.Instance.GetInt(UserData.Parameter.current_result) == 0) ? false : true;
                     string stageText2 = "" + stageID2;
-                    if (64 < stageID2)
+                    if (GameDefine.AllStageNum < stageID2)
                     {
                         var t = new String[] { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J", "K", "L", "M", "N", "O", "P" };
-                        stageText2 = t[stageID2 - 64 - 1];
+                        stageText2 = t[stageID2 - GameDefine.AllStageNum - 1];
                     }
                     var ep2 = GameData.Instance.GetStageParam(StageParam.Key.Id, stageID2);
                     string text2 = success2 ? "ステージ{0}「{1}」クリア!" : "ステージ{0}「{1}」失敗!";

@@ -129,10 +129,10 @@ namespace Game.Scene
 
 			// Stages above 64 are shown by letter, e.g. index 65 gives "A" and 80 gives "P". The
 			// list has 16 entries, so an index above 80 would go out of range.
-			if(stageIndex > 64)
+			if(stageIndex > GameDefine.AllStageNum)
 			{
 				string[] list = { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J", "K", "L", "M", "N", "O", "P" };
-				stageName = list[stageIndex-64-1];
+				stageName = list[stageIndex-GameDefine.AllStageNum-1];
 			}
 
 

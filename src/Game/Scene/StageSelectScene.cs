@@ -238,7 +238,7 @@ namespace Game.Scene {
 			bool isAllClear = true;
 			// The roof windows of building 7 open only when every numbered stage from 1 to 64 has
 			// a non-zero clear flag. The loop stops at the first uncleared stage.
-			for (int i = 1; i <= 64; i++) {
+			for (int i = 1; i <= GameDefine.AllStageNum; i++) {
 				if (UserData.Instance.GetInt("stage_clear" + i.ToString(), 0) == 0) {
 					isAllClear = false;
 					break;
@@ -624,7 +624,7 @@ namespace Game.Scene {
 			SingletonMonoBehaviour<GarvevikSystem>.Instance.SetAndroidBackKeyAction(null);
 			// Window stages above 64 have no door, so they load straight away without the door
 			// animation.
-			if (64 < index) {
+			if (GameDefine.AllStageNum < index) {
 				step = Step.GameStart;
 				SolsaVex.SingletonBehaviour<SoundWrapper>.Instance.StopBGM();
 				SolsaVex.SingletonBehaviour<SolsaVex.SceneManager>.Instance.Load("GameScene", 0.5f, "ColorFadeTransition");
@@ -697,7 +697,7 @@ namespace Game.Scene {
 			keyObject.transform.gameObject.SetActive(true);
 			keyXLabel.transform.gameObject.SetActive(true);
 			string stage_no = stage_index.ToString();
-			if (stage_index > 64) {
+			if (stage_index > GameDefine.AllStageNum) {
 				string[] names = new string[]{
 					"A", "B", "C", "D",
 					"E", "F", "G", "H",
@@ -705,7 +705,7 @@ namespace Game.Scene {
 					"M", "N", "O", "P",
 				};
 				// Stage 65 is "A" and stage 80 is "P". The name table covers 16 window stages.
-				stage_no = names[stage_index - 64 -1];
+				stage_no = names[stage_index - GameDefine.AllStageNum -1];
 			}
 			comment.text = stage_no + ". " + param.Name;
 			// Cleared stages show their key reward greyed out with a count of 0, since the reward
@@ -723,7 +723,7 @@ namespace Game.Scene {
 			}
 			// Returns the building page of the stage so that init can pass it to ScrollEnd.
 			scrollView.Set(area);
-			if (stage_index > 64) {
+			if (stage_index > GameDefine.AllStageNum) {
 				blink(stage_index, true);
 			} else {
 				GameObject target = GameObject.Find("StageSelectScene/UIRoot/ScrollView/Building" + area +
@@ -754,7 +754,7 @@ namespace Game.Scene {
 			// For window stages the highlight swaps to an "_add" sprite and plays the tween.
 			// Turning the highlight off restores the plain sprite and colour.
 			int last_clear = Data.UserData.Instance.GetInt("stage_clear" + stage_index.ToString(), 0);
-			if (stage_index > 64) {
+			if (stage_index > GameDefine.AllStageNum) {
 				GameObject target = GameObject.Find("WindowStage" + stage_index.ToString());
 				if (target != null) {
 					Transform cover = target.transform.GetChild(0);
