@@ -101,7 +101,7 @@ namespace UI
 							// 前回ボーナスを受け取った日と比較する
 							if (now_str.CompareTo (Data.UserData.Instance.GetString ("sns_incentive_time")) == 1) {
 								// Keys are capped at 999 here.
-								int key = Mathf.Min( 999 , Data.UserData.Instance.GetInt( "key_count", 0 ) +10);
+								int key = Mathf.Min( 999 , Data.UserData.Instance.GetInt( "key_count", 0 ) +GameDefine.SNSIncentiveNum);
 								Data.UserData.Instance.SetInt ("key_count", key);
 								Data.UserData.Instance.SetString ("sns_incentive_time", now_str);
 
@@ -167,7 +167,7 @@ namespace UI
 							if( 0 < now_str.CompareTo(Data.UserData.Instance.GetString("sns_incentive_time")) )
 							{
 								// This path adds 10 keys with no 999 cap.
-								int key = Data.UserData.Instance.GetInt( "key_count", 0 ) +10;
+								int key = Data.UserData.Instance.GetInt( "key_count", 0 ) +GameDefine.SNSIncentiveNum;
 								Data.UserData.Instance.SetInt ("key_count", key);
 								Data.UserData.Instance.SetString ("sns_incentive_time", now_str);
 								

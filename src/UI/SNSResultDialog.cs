@@ -30,7 +30,7 @@ namespace UI
 			SingletonBehaviour<KeyMoveGenerater>.Instance.Create(
 				startKey.transform.position,
 				goalKey.transform.localPosition, 
-				10,100.0f,
+				GameDefine.SNSIncentiveNum,100.0f,
 				0.1f,
 				0.8f,
 				0.0f,

@@ -301,7 +301,7 @@ namespace UI
                                 totalKey.SetActive(true);
                                 keyEnd.SetActive(true);
                                 keyEndLabel.text = key_count.ToString();
-                                int def_add_key = 10;
+                                int def_add_key = GameDefine.SNSIncentiveNum;
                                 // Adds 10 keys, capped at 999. keyEndLabel shows the count from
                                 // before the bonus.
                                 int add_key = Mathf.Min(999, key_count + def_add_key);
@@ -398,7 +398,7 @@ namespace UI
                                 totalKey.SetActive(true);
                                 keyEnd.SetActive(true);
                                 keyEndLabel.text = key_count.ToString();
-                                int def_add_key = 10;
+                                int def_add_key = GameDefine.SNSIncentiveNum;
                                 int add_key = Mathf.Min(999, key_count + def_add_key);
                                 UserData.Instance.SetInt(UserData.Parameter.key_count, add_key);
                                 UserData.Instance.SetString(UserData.Parameter.sns_incentive_time, now_day);

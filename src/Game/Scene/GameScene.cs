@@ -363,7 +363,7 @@ namespace Game.Scene
 
 			Data.UserData.Instance.SetString("sns_incentive_time", datetime);
 			// Each daily share adds 10 to the stored rest count.
-			Data.UserData.Instance.SetInt("sns_incentive_rest", Data.UserData.Instance.GetInt("sns_incentive_rest", 0) + 10);
+			Data.UserData.Instance.SetInt("sns_incentive_rest", Data.UserData.Instance.GetInt("sns_incentive_rest", 0) + GameDefine.SNSIncentiveNum);
 
 			{
 				// Result "2", a share with a like, stores a wait of 0.5 seconds. Any other result
