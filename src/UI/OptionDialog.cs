@@ -95,7 +95,7 @@ namespace UI
 					lockButton = true;
 					// The 0.2s delay lets the click sound play before the app loses focus to the
 					// browser.
-					DelayAction( 0.2f , delegate() {
+					DelayAction( GameDefine.OpenURLDelay , delegate() {
 						lockButton = false;
 						Application.OpenURL( Garvevik.Connector.GetReviewURL() );
 
@@ -152,7 +152,7 @@ namespace UI
 				case "ButtonUse":
 					SingletonBehaviour<SoundWrapper>.Instance.PlaySE("se01_2");
 					lockButton = true;
-					DelayAction( 0.2f , delegate() {
+					DelayAction( GameDefine.OpenURLDelay , delegate() {
 						lockButton = false;
 						Application.OpenURL( Garvevik.Connector.GetKiyakuURL() );
 					});
@@ -161,7 +161,7 @@ namespace UI
 				case "ButtonCopy":
 					SingletonBehaviour<SoundWrapper>.Instance.PlaySE("se01_2");
 					lockButton = true;
-					DelayAction( 0.2f , delegate() {
+					DelayAction( GameDefine.OpenURLDelay , delegate() {
 						lockButton = false;
 						Application.OpenURL( Garvevik.Connector.GetCopyRightURL() );
 					});

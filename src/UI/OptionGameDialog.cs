@@ -97,7 +97,7 @@ namespace UI
 				case "ButtonReview":
 					SingletonBehaviour<SoundWrapper>.Instance.PlaySE("se01_2");
 					lockButton = true;
-					DelayAction( 0.2f , delegate() {
+					DelayAction( GameDefine.OpenURLDelay , delegate() {
 						lockButton = false;
 						Application.OpenURL( Garvevik.Connector.GetReviewURL() );
 					});

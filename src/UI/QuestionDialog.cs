@@ -51,7 +51,7 @@ namespace UI
 					Debug.Log("url = " + contact_url);
 
 					lockButton = true;
-					DelayAction( 0.2f , delegate() {
+					DelayAction( GameDefine.OpenURLDelay , delegate() {
 						lockButton = false;
 						Application.OpenURL( contact_url );
 					});
