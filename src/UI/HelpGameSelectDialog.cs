@@ -66,7 +66,7 @@ namespace UI
 			// The game runs at normal speed while the tutorial plays; resume sets it back to 0,
 			// which keeps it paused behind this dialog.
 			entity.SetPlaySpeed( 1.0f );
-			ActiveLayerManager.Instance.active = 3;
+			ActiveLayerManager.Instance.active = GameDefine.ActiveTutorialDialog;
 			foreach (var chara in ObjectManager.Instance.charas)
 			{
 				chara.walkCounter.SetState( UIWalkCounter.STATE.HIDE );
@@ -88,7 +88,7 @@ namespace UI
 			SoundWrapper.Instance.PlaySE( "se02_2" );
 
 			entity.SetPlaySpeed( 0.0f );
-			ActiveLayerManager.Instance.active = 2;
+			ActiveLayerManager.Instance.active = GameDefine.ActiveHelpSelectDialog;
 			foreach (var chara in ObjectManager.Instance.charas)
 			{
 				chara.walkCounter.SetState( UIWalkCounter.STATE.NORMAL );

@@ -48,12 +48,12 @@ namespace UI
 			// 決定音
 			SoundWrapper.Instance.PlaySE( "se01_2" );
 
-			ActiveLayerManager.Instance.active = 3;
+			ActiveLayerManager.Instance.active = GameDefine.ActiveTutorialDialog;
 			Tutorial.Instance.CreateTutorialDialog( index, ()=>
 				{
 					// On tutorial close, returns to layer 2 and makes the back key close this menu
 					// again.
-					ActiveLayerManager.Instance.active = 2;
+					ActiveLayerManager.Instance.active = GameDefine.ActiveHelpSelectDialog;
 					SingletonMonoBehaviour<GarvevikSystem>.Instance.SetAndroidBackKeyAction(  ()=>
 						{					
 							Hide();

@@ -39,7 +39,7 @@ namespace UI
 			base.Show( closed );
 
 			// Layer 1 while this dialog is open; Hide returns it to -1.
-			ActiveLayerManager.Instance.active = 1;
+			ActiveLayerManager.Instance.active = GameDefine.ActiveOptionDialog;
 
 			if( ! Kamcord.IsEnabled() )
 				kamcordButton.isEnabled = false;
@@ -54,7 +54,7 @@ namespace UI
 
 		public override void Hide( int selected = 0 )
 		{
-			ActiveLayerManager.Instance.active = -1;
+			ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
 			base.Hide( selected );
 		}
 
@@ -121,7 +121,7 @@ namespace UI
 						GarvevikSystem.Instance.SetAndroidBackKeyAction( delegate() {
 							Hide();
 						});
-						ActiveLayerManager.Instance.active = 1;
+						ActiveLayerManager.Instance.active = GameDefine.ActiveOptionDialog;
 
 						if( !Kamcord.IsEnabled() )
 							kamcordButton.isEnabled = false;
@@ -135,14 +135,14 @@ namespace UI
 						helpSelectDialog.Hide();
 					});
 
-					ActiveLayerManager.Instance.active = 2;
+					ActiveLayerManager.Instance.active = GameDefine.ActiveHelpSelectDialog;
 					helpSelectDialog.Show( delegate(int selected) {
 
 						GarvevikSystem.Instance.SetAndroidBackKeyAction( delegate() {
 							Hide();
 						});
 
-							ActiveLayerManager.Instance.active = 1;
+							ActiveLayerManager.Instance.active = GameDefine.ActiveOptionDialog;
 
 						if( !Kamcord.IsEnabled() )
 							kamcordButton.isEnabled = false;
@@ -174,14 +174,14 @@ namespace UI
 						hikitsugiSaveDialog.Hide();
 					});
 
-					ActiveLayerManager.Instance.active = 2;
+					ActiveLayerManager.Instance.active = GameDefine.ActiveHikitugiDialog;
 					hikitsugiSaveDialog.Show( delegate(int selected) {
 
 						GarvevikSystem.Instance.SetAndroidBackKeyAction( delegate() {
 							Hide();
 						});
 
-							ActiveLayerManager.Instance.active = 1;
+							ActiveLayerManager.Instance.active = GameDefine.ActiveOptionDialog;
 
 						if( !Kamcord.IsEnabled() )
 							kamcordButton.isEnabled = false;
@@ -195,14 +195,14 @@ namespace UI
 						hikitsugiLoadDialog.Hide();
 					});
 					
-					ActiveLayerManager.Instance.active = 2;
+					ActiveLayerManager.Instance.active = GameDefine.ActiveHikitugiDialog;
 					hikitsugiLoadDialog.Show( delegate(int selected) {
 
 						GarvevikSystem.Instance.SetAndroidBackKeyAction( delegate() {
 							Hide();
 						});
 						
-						ActiveLayerManager.Instance.active = 1;
+						ActiveLayerManager.Instance.active = GameDefine.ActiveOptionDialog;
 
 						if( !Kamcord.IsEnabled() )
 							kamcordButton.isEnabled = false;
@@ -231,7 +231,7 @@ namespace UI
 							Hide();
 						});
 						
-						ActiveLayerManager.Instance.active = 1;
+						ActiveLayerManager.Instance.active = GameDefine.ActiveOptionDialog;
 
 						if( !Kamcord.IsEnabled() )
 							kamcordButton.isEnabled = false;

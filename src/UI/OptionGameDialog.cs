@@ -50,7 +50,7 @@ namespace UI
 			base.Show( closed );
 
 			// Layer 1 while shown; Hide sets -1 again.
-			ActiveLayerManager.Instance.active = 1;
+			ActiveLayerManager.Instance.active = GameDefine.ActiveOptionDialog;
             
             GarvevikSystem.Instance.SetAndroidBackKeyAction( delegate() {
                 Hide();
@@ -62,7 +62,7 @@ namespace UI
 		
 		public override void Hide( int selected = 0 )
 		{
-			ActiveLayerManager.Instance.active = -1;
+			ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
 			base.Hide( selected );
 		}
 		
@@ -117,13 +117,13 @@ namespace UI
                         GarvevikSystem.Instance.SetAndroidBackKeyAction( delegate() {
                             Hide();
                         });
-                        ActiveLayerManager.Instance.active = 1;
+                        ActiveLayerManager.Instance.active = GameDefine.ActiveOptionDialog;
                     } );
 					break;
 
 				case "ButtonTutorial":
 					SingletonBehaviour<SoundWrapper>.Instance.PlaySE("se01_2");
-					ActiveLayerManager.Instance.active = 2;
+					ActiveLayerManager.Instance.active = GameDefine.ActiveHelpSelectDialog;
 					
 					GarvevikSystem.Instance.SetAndroidBackKeyAction( delegate() {
 						helpSelectDialog.Hide();
@@ -135,7 +135,7 @@ namespace UI
 							Hide();
 						});
 						
-						ActiveLayerManager.Instance.active = 1;
+						ActiveLayerManager.Instance.active = GameDefine.ActiveOptionDialog;
 					} );
 					break;
 			
@@ -154,7 +154,7 @@ namespace UI
 							Hide();
 						});
 						
-						ActiveLayerManager.Instance.active = 1;
+						ActiveLayerManager.Instance.active = GameDefine.ActiveOptionDialog;
 					} );
 					break;
 			}

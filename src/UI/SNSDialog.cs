@@ -72,7 +72,7 @@ namespace UI
 					this.exec = true;
 
 					SoundWrapper.Instance.PlaySE ("se01_2");
-					ActiveLayerManager.Instance.active = 2;
+					ActiveLayerManager.Instance.active = GameDefine.ActiveSNSDialog;
 
 					// Counts unlocked areas from 0 and stops at the first locked one, so the
 					// message shows the last open area. Example: areas 0 to 2 open gives "エリア3".
@@ -91,7 +91,7 @@ namespace UI
 						switch (result) {
 						case SNSManager.Result.Failure:
 							this.exec = false;
-							ActiveLayerManager.Instance.active = -1;
+							ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
 							break;
 						case SNSManager.Result.Success:
 							// The yyyyMMdd string sorts like the date, so a greater compare means
@@ -108,14 +108,14 @@ namespace UI
 								// ボーナス獲得ダイアログを出す
 								snsResultDialog.Show( delegate(int selected){
 									this.exec = false;
-									ActiveLayerManager.Instance.active = -1;
+									ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
 									Hide(0);
 								});
 							} else {
 								okDialog.SetMessage("投稿が完了しました\n(シェアボーナスは1日1回まで)");
 								okDialog.Show( delegate(int selected) {
 									this.exec = false;
-									ActiveLayerManager.Instance.active = -1;
+									ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
 									Hide(0);
 								});
 							}
@@ -123,7 +123,7 @@ namespace UI
 							break;
 						default:
 							this.exec = false;
-							ActiveLayerManager.Instance.active = -1;
+							ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
 							break;
 						}
 					});
@@ -138,7 +138,7 @@ namespace UI
 					this.exec = true;
 
 					SoundWrapper.Instance.PlaySE ("se01_2");
-					ActiveLayerManager.Instance.active = 2;
+					ActiveLayerManager.Instance.active = GameDefine.ActiveSNSDialog;
 
 					int nextArea = 0;
 					for (int i = 0; i < 8; ++i) {
@@ -153,7 +153,7 @@ namespace UI
 						switch (result) {
 						case SNSManager.Result.Failure:
 							this.exec = false;
-							ActiveLayerManager.Instance.active = -1;
+							ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
 							break;
 						// Any result other than Failure (the same value as Cancel) is treated as
 						// posted here.
@@ -174,7 +174,7 @@ namespace UI
 								// ボーナス獲得ダイアログを出す
 								snsResultDialog.Show( delegate(int selected){
 									this.exec = false;
-									ActiveLayerManager.Instance.active = -1;
+									ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
 									Hide( 0 );
 								});
 							}
@@ -183,7 +183,7 @@ namespace UI
 								okDialog.SetMessage("投稿が完了しました\n(シェアボーナスは1日1回)");
 								okDialog.Show( delegate(int selected) {
 									this.exec = false;
-									ActiveLayerManager.Instance.active = -1;
+									ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
 									Hide( 0 );
 								});
 							}

@@ -235,7 +235,7 @@ namespace UI
         {
             // Clicks are ignored while another layer is active. The share paths set that layer to
             // 2, 3 or 4 and set it back to -1 when done.
-            if (ActiveLayerManager.Instance.active != -1)
+            if (ActiveLayerManager.Instance.active != GameDefine.ActiveAll)
             {
                 return;
             }
@@ -267,7 +267,7 @@ namespace UI
                     break;
                 case "ResultTweetButton":
                     SoundWrapper.Instance.PlaySE("se01_2", 1f);
-                    ActiveLayerManager.Instance.active = 2;
+                    ActiveLayerManager.Instance.active = GameDefine.ActiveSNSDialog;
                     int stageID = UserData.Instance.GetInt(UserData.Parameter.current_stage_index);
                     bool success = (UserData.Instance.GetInt(UserData.Parameter.current_result) == 0) ? false : true;
                     string stageText = "" + stageID;
@@ -288,7 +288,7 @@ namespace UI
                     SNSManager.Instance.TweetShare(text, "https://www.roomsweeper-game.example/product/roomsweeper/", tags, "screenshot", (SNSManager.Result result) =>
                     {
                         buttonLock = false;
-                        ActiveLayerManager.Instance.active = 4;
+                        ActiveLayerManager.Instance.active = GameDefine.ActiveSNSResultDialog;
                         if (result == SNSManager.Result.Success)
                         {
                             string now_day = DateTime.Now.ToString("yyyyMMdd");
@@ -311,7 +311,7 @@ namespace UI
                                 UserData.Instance.SetString(UserData.Parameter.sns_incentive_time, now_day);
                                 snsResultDialog.Show((int selected) =>
                                 {
-                                    ActiveLayerManager.Instance.active = -1;
+                                    ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
                                     if (Kamcord.IsEnabled() == false)
                                     {
                                         movieButton.isEnabled = false;
@@ -330,7 +330,7 @@ namespace UI
                                 okDialog.SetMessage("投稿が完了しました\n(シェアボーナスは1日1回)");
                                 okDialog.Show((int selected) =>
                                 {
-                                    ActiveLayerManager.Instance.active = -1;
+                                    ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
                                     if (Kamcord.IsEnabled() == false)
                                     {
                                         movieButton.isEnabled = false;
@@ -347,7 +347,7 @@ namespace UI
                         }
                         else
                         {
-                            ActiveLayerManager.Instance.active = -1;
+                            ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
                             if (Kamcord.IsEnabled() == false)
                             {
                                 movieButton.isEnabled = false;
@@ -364,7 +364,7 @@ namespace UI
                     break;
                 case "ResultFacebookButton":
                     SoundWrapper.Instance.PlaySE("se01_2", 1f);
-                    ActiveLayerManager.Instance.active = 3;
+                    ActiveLayerManager.Instance.active = GameDefine.ActiveFacebookTextDialog;
                     int stageID2 = UserData.Instance.GetInt(UserData.Parameter.current_stage_index);
                     bool success2 = (UserData.Instance.GetInt(UserData.Parameter.current_result) == 0) ? false : true;
                     string stageText2 = "" + stageID2;
@@ -382,7 +382,7 @@ namespace UI
                         buttonLock = false;
                         if (result == SNSManager.Result.Success)
                         {
-                            ActiveLayerManager.Instance.active = 4;
+                            ActiveLayerManager.Instance.active = GameDefine.ActiveSNSResultDialog;
                             if (Kamcord.IsEnabled() == false)
                             {
                                 movieButton.isEnabled = false;
@@ -413,7 +413,7 @@ namespace UI
 
                                 snsResultDialog.Show((int selected) =>
                                 {
-                                    ActiveLayerManager.Instance.active = -1;
+                                    ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
                                     if (Kamcord.IsEnabled() == false)
                                     {
                                         movieButton.isEnabled = false;
@@ -445,7 +445,7 @@ namespace UI
                                 okDialog.SetMessage("投稿が完了しました\n(シェアボーナスは1日1回)");
                                 okDialog.Show((int selected) =>
                                 {
-                                    ActiveLayerManager.Instance.active = -1;
+                                    ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
                                     if (Kamcord.IsEnabled() == false)
                                     {
                                         movieButton.isEnabled = false;
@@ -473,7 +473,7 @@ namespace UI
                         {
                             // A failed or cancelled post leaves facebookSended unset, so Facebook
                             // can be tried again.
-                            ActiveLayerManager.Instance.active = -1;
+                            ActiveLayerManager.Instance.active = GameDefine.ActiveAll;
                             if (Kamcord.IsEnabled() == false)
                             {
                                 movieButton.isEnabled = false;

@@ -431,13 +431,13 @@ namespace Game.Scene {
 					});
 					totalKey.SetActive(false);
 					totalKeyRoot.SetActive(false);
-					SolsaVex.SingletonBehaviour<SolsaVex.ActiveLayerManager>.Instance.active = 1;
+					SolsaVex.SingletonBehaviour<SolsaVex.ActiveLayerManager>.Instance.active = GameDefine.ActiveOptionDialog;
 					optionDialog.Show((int selected) => {
 						SingletonMonoBehaviour<GarvevikSystem>.Instance.SetAndroidBackKeyAction(AndroidBackKeyAction);
 						step = Step.Select;
 						totalKey.SetActive(true);
 						totalKeyRoot.SetActive(true);
-						SolsaVex.SingletonBehaviour<SolsaVex.ActiveLayerManager>.Instance.active = 0;
+						SolsaVex.SingletonBehaviour<SolsaVex.ActiveLayerManager>.Instance.active = GameDefine.ActiveFotterPanel;
 						scrollView.scrollLock = false;
 						int area = 0;
 						int floor = 0;
