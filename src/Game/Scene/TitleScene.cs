@@ -47,11 +47,11 @@ namespace Game.Scene
 		/// the counts array in CreateRoute.
 		/// </summary>
 		static readonly int[] DIRS = new int [ 5 ]{
-		    1,
-		    0,
-		    1,
-		    2,
-		    1
+		    Dir.RIGHT,
+		    Dir.UP,
+		    Dir.RIGHT,
+		    Dir.DOWN,
+		    Dir.RIGHT
 		};
 		#endregion TitleProductionParam
 
@@ -185,7 +185,7 @@ namespace Game.Scene
 		    RouteInfo info = tile.GetEmptyRouteInfo( false );
 		    info.chara = chara;
 		    info.flag.Add( 11 );
-		    info.from = 3;
+		    info.from = Dir.LEFT;
 		    
 		    // キャラの位置調整
 		    chara.SetPosition( new Vector3( tile.GetPosition().x - 0.5f , tile.GetPosition().y , 50 + tile.GetPosition().y * 0.5f ) );
@@ -208,7 +208,7 @@ namespace Game.Scene
 		        // The first tile gets direction 3 as its entry side, matching the initial tile set
 		        // up above.
 		        if ( count == 0 ) {
-		            info_from.from = 3;
+		            info_from.from = Dir.LEFT;
 		        }
 		        info_from.to = dir;
 		        // Clears flag 2 on the tile being left so it no longer counts as the route end.
