@@ -117,22 +117,22 @@ public class GarvevikSystem : SingletonMonoBehaviour<GarvevikSystem>  {
 	/// camera's, so Unity does not warn about several listeners.
 	/// </summary>
 	void CheckAudioListener(){
-		bool aflg = true;
-		AudioListener[] al = FindObjectsOfType<AudioListener>();
-		if(al.Length > 1){
-			int alCnt = 0;
-			foreach(AudioListener a in al){
+		bool enable = true;
+		AudioListener[] listeners = FindObjectsOfType<AudioListener>();
+		if(listeners.Length > 1){
+			int enabledCount = 0;
+			foreach(AudioListener a in listeners){
 				if(a.enabled){
-					alCnt ++;
+					enabledCount ++;
 				}
 			}
 
-			if(alCnt > 1){
-				aflg = false;
+			if(enabledCount > 1){
+				enable = false;
 			}
 		}
 
-		audioListener.enabled = aflg;
+		audioListener.enabled = enable;
 	}
 
 	void InitComponent (string componentTypeName) {
