@@ -155,8 +155,7 @@ public class GarvevikSystem : SingletonMonoBehaviour<GarvevikSystem>  {
 		// Reuses one AndroidBackKeyEvent and only replaces its callback, so repeated calls add no
 		// extra component.
 		if(gameObject.GetComponent<AndroidBackKeyEvent>() == null){
-			AndroidBackKeyEvent b =gameObject.AddComponent<AndroidBackKeyEvent>();
-			b.Init(c);
+			gameObject.AddComponent<AndroidBackKeyEvent>().Init(c);
 		}else{
 			gameObject.GetComponent<AndroidBackKeyEvent>().Init(c);
 		}
