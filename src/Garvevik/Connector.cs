@@ -86,8 +86,7 @@ namespace Garvevik
                 Debug.Log("ServerAPIName is empty.");
                 return string.Empty;
             }
-            string url = string.Empty;
-            url = "https://" + SingletonMonoBehaviour<Connector>.Instance.ServerAPIName + ".gameserver.example/" + SingletonMonoBehaviour<Connector>.Instance.ServerAPIName;
+            string url = "https://" + SingletonMonoBehaviour<Connector>.Instance.ServerAPIName + ".gameserver.example/" + SingletonMonoBehaviour<Connector>.Instance.ServerAPIName;
             url += "/" + api;
             return url;
         }
@@ -104,9 +103,7 @@ namespace Garvevik
 
         public static string GetReviewURL()
         {
-            string url = string.Empty;
-            url = "https://play.google.com/store/apps/details?id=" + GarvevikConfig.AppReviewIDAndroid;
-            return url;
+            return "https://play.google.com/store/apps/details?id=" + GarvevikConfig.AppReviewIDAndroid;
         }
 
         public WWWForm GetCommonForm()
