@@ -146,7 +146,7 @@ namespace Garvevik
             // Same parsing as for the ringer mode: a non-numeric string throws, and other numbers
             // pass through unchecked as a HeadsetMode.
             int currentModeInt = System.Convert.ToInt32(mode);
-            MuteModeListener.HeadsetMode mannerMode = (MuteModeListener.HeadsetMode)currentModeInt;
+            MuteModeListener.HeadsetMode headsetMode = (MuteModeListener.HeadsetMode)currentModeInt;
 
             foreach (Action<MuteModeListener.HeadsetMode> callback in new List<Action<MuteModeListener.HeadsetMode>>(onHeadsetModeChangedCallbacks))
             {
@@ -156,7 +156,7 @@ namespace Garvevik
                 }
                 else
                 {
-                    callback(mannerMode);
+                    callback(headsetMode);
                 }
             }
         }
