@@ -355,10 +355,7 @@ namespace Garvevik
         }
         static string lineUrl(string text, string url)
         {
-            string str1 = text;
-            string str2 = url;
-            
-            string output = str1 + " " + str2;  // textとurlを結合
+            string output = text + " " + url;  // textとurlを結合
 
             // 結合した文字列を引数にしたURLを返します
             return "http://line.me/R/msg/text/?" + output;
@@ -470,8 +467,7 @@ namespace Garvevik
         public static SNSShare GetInstance()
         {
             // snsShare is set in Init. GetInstance is valid only after some instance has run Init.
-            var component = snsShare.GetComponent<SNSShare>();
-            return component;
+            return snsShare.GetComponent<SNSShare>();
         }
         public void Init()
         {
@@ -524,11 +520,7 @@ namespace Garvevik
         /// </summary>
         static string twitterUrl(string text, string url, string tags)
         {
-            string str1 = text;
-            string str2 = url;
-            string str3 = tags;
-
-            return "http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(str1) + "&url=" + WWW.EscapeURL(str2) + "&hashtags=" + WWW.EscapeURL(str3);
+            return "http://twitter.com/intent/tweet?text=" + WWW.EscapeURL(text) + "&url=" + WWW.EscapeURL(url) + "&hashtags=" + WWW.EscapeURL(tags);
         }
         
 
