@@ -80,11 +80,11 @@ namespace Garvevik
         Dictionary<int, BGMInfo> BGMInfoDict = new Dictionary<int, BGMInfo>();
 
         /// <summary>
-        /// Despite the names, these are volume steps per frame, not seconds. Fading from 1.0 to 0
+        /// These are volume steps per frame, not seconds. Fading from 1.0 to 0
         /// takes 50 frames, so the fade length depends on the frame rate.
         /// </summary>
-        float fadeInTime = 0.02f;
-        float fadeOutTime = 0.02f;
+        float fadeInStep = 0.02f;
+        float fadeOutStep = 0.02f;
         public int BGMIndexInPlaying = -1;
 
         /// <summary>
@@ -199,7 +199,7 @@ namespace Garvevik
                             break;
 
                         case (int)BgmFade.Out:
-                            bgmInfo.BGMsource.volume -= this.fadeOutTime;
+                            bgmInfo.BGMsource.volume -= this.fadeOutStep;
                             // The volume is clamped to the target, so an overshoot from the fixed
                             // step never goes past it. The fade then goes back to Idol.
                             if (bgmInfo.BGMsource.volume <= bgmInfo.BGMFadeVol)
@@ -210,7 +210,7 @@ namespace Garvevik
                             break;
 
                         case (int)BgmFade.In:
-                            bgmInfo.BGMsource.volume += this.fadeInTime;
+                            bgmInfo.BGMsource.volume += this.fadeInStep;
                             if (bgmInfo.BGMsource.volume >= bgmInfo.BGMFadeVol)
                             {
                                 bgmInfo.BGMsource.volume = bgmInfo.BGMFadeVol;
