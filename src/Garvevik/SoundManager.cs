@@ -416,7 +416,7 @@ namespace Garvevik
                     SEsources[i].clip = SE[index];
                     // vol scales the stored SE volume: with the default vol 1, volume.SE 0.5 gives
                     // 0.5.
-                    SEsources[i].volume = volume.SE * vol * 1.0f;
+                    SEsources[i].volume = volume.SE * vol;
                     SEsources[i].Play();
                     SeFadeFlag[i] = 0;
                     SEFadeVol[i] = 0.0f;
