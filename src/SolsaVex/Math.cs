@@ -52,8 +52,8 @@ namespace SolsaVex
 		public static float FRand(float min, float max, int per = 1000) {
 			// Steps of 1/per with both ends included. E.g. FRand(0.5,1) gives values 0.500 to
 			// 1.000.
-			int xx = Random.Range((int)Mathf.Floor(min * per), (int)Mathf.Floor(max * per) + 1);
-			return (float)xx / (float)per;
+			int steps = Random.Range((int)Mathf.Floor(min * per), (int)Mathf.Floor(max * per) + 1);
+			return (float)steps / (float)per;
 		}
 		
 		public static int Lots(int[] lots)
