@@ -51,9 +51,9 @@ namespace SolsaVex
 			// so Init has run before the caller gets the object.
 			var parent = Create(parent_transform, prefab, false, false);
 			Debug.Assert(parent != null);
-			AnimationBehaviour kaizer_ani = parent.AddComponent<AnimationBehaviour>();
-			kaizer_ani.Init();
-			return kaizer_ani;
+			AnimationBehaviour animation = parent.AddComponent<AnimationBehaviour>();
+			animation.Init();
+			return animation;
 		}
 		
 		public virtual void Init()
