@@ -60,10 +60,7 @@ namespace SolsaVex
 			Vector3 pos = Camera.main.ScreenToViewportPoint(screenDiff);
 			// Viewport 0..1 is scaled to the fitted size, so the result is in base pixels with the
 			// origin at the lower left.
-			Vector3 gpos = new Vector3(pos.x*cameraWidth, pos.y*cameraHeight);
-
-
-			return gpos;
+			return new Vector3(pos.x*cameraWidth, pos.y*cameraHeight);
 		}
 
 		public Vector3 GetCenterBasePosition(Vector3 screenPosition)

@@ -240,9 +240,7 @@ namespace SolsaVex
 			RaycastHit2D hit = Physics2D.Raycast(screenPosition, -Vector2.up);
 			// The downward ray starts inside the collider and returns the first hit, so the object
 			// returned can differ from the one OverlapPoint found.
-			GameObject target = hit.collider.gameObject;
-			
-			return target;
+			return hit.collider.gameObject;
 		}
 
 
