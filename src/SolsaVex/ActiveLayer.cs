@@ -23,7 +23,7 @@ namespace SolsaVex
 		/// <summary>
 		/// レイヤー分けのインデックス　
 		/// </summary>
-		public int layer = -1;
+		public int layer = AllLayer;
 		public const int AllLayer = -1;
 
 		/// <summary>
