@@ -32,7 +32,7 @@ namespace SolsaVex
 				return null;
 			}
 
-			var go = Instantiate(original) as GameObject;
+			var go = Instantiate(original);
 			go.transform.SetParent(parent, false);
 			if(!isKeep){
 				go.transform.localPosition = Vector3.zero;
