@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using MiniJSON;
 using Garvevik;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class SampleScene : MonoBehaviour
 {
