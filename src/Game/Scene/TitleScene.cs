@@ -212,7 +212,7 @@ namespace Game.Scene
 		        }
 		        info_from.to = dir;
 		        // Clears flag 2 on the tile being left so it no longer counts as the route end.
-		        info_from.flag.Remove( 2 );
+		        info_from.flag.Remove( RouteInfo.Flag.FRONT );
 		        
 		        // 移動先のタイルにルート情報を入れる
 		        RouteInfo info_to = to.GetEmptyRouteInfo( false );
