@@ -50,7 +50,7 @@ public class TitleSceneIdleFSM : FSMState <Game.Scene.TitleScene>
                 SoundWrapper.Instance.PlaySE( "se01_2" );
 
                 // The short delay lets the click sound start before the app leaves the foreground.
-                entity.DelayAction( 0.2f, delegate() {
+                entity.DelayAction( GameDefine.OpenURLDelay, delegate() {
                     UnityEngine.Application.OpenURL( ClientGarvevikConfig.GarvevikURL );
                 } );
                 break;
@@ -61,7 +61,7 @@ public class TitleSceneIdleFSM : FSMState <Game.Scene.TitleScene>
     
                 SoundWrapper.Instance.PlaySE( "se01_2" );
 
-                entity.DelayAction( 0.2f, delegate() {
+                entity.DelayAction( GameDefine.OpenURLDelay, delegate() {
                     UnityEngine.Application.OpenURL( ClientGarvevikConfig.DortedorURL );
                 } );
                 break;
