@@ -171,7 +171,7 @@ public class ObjectManager : SolsaVex.SingletonBehaviour<ObjectManager> {
 	public void Pause( TYPE type ){
 		// MOVE_PAUSE stops state updates but keeps animations running; only PAUSE freezes the
 		// animations too.
-		pause = ( type == TYPE.PLAY ) ? false : true;
+		pause = type != TYPE.PLAY;
 		switch( type ){
 		case TYPE.PLAY:
 			_animationPause( false );
